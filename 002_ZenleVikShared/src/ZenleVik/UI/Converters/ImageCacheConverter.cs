@@ -1,0 +1,45 @@
+namespace ZenleVik.UI.Converters
+{
+    using System;
+    using System.Globalization;
+    using System.Windows.Data;
+    using System.Windows.Media.Imaging;
+
+    public class ImageCacheConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            string uri = null;
+
+            if (value is Uri)
+            {
+                uri = ((Uri)value).LocalPath;
+            }
+            else if (value is string)
+            {
+                uri = (string)value;
+            }
+            else
+            {
+                return null;
+            }
+
+            if (string.IsNullOrWhiteSpace(uri))
+            {
+                return null;
+            }
+
+            BitmapImage b = new BitmapImage();
+            b.BeginInit();
+            b.CacheOption = BitmapCacheOption.OnLoad;
+            b.UriSource = new Uri(uri);
+            b.EndInit();
+            return b;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException("Not implemented.");
+        }
+    }
+}
