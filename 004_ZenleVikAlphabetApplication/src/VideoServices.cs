@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using ZenleVik.Alphabet.Data;
 using ZenleVik.Alphabet.Domain;
+using ZenleVik.Utils;
 
 namespace ZenleVik.Alphabet.Application
 {

@@ -1,4 +1,3 @@
-using SQLiteNetExtensions.Attributes;
 using ZenleVik.Alphabet.Domain;
 
 namespace ZenleVik.Alphabet.Data

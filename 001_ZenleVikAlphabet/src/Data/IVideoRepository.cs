@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SQLiteNetExtensions.Attributes;
 using ZenleVik.Alphabet.Domain;
 
 namespace ZenleVik.Alphabet.Data

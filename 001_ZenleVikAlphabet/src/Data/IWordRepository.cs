@@ -1,6 +1,5 @@
 using ZenleVik.Alphabet.Domain;
 using System.Collections.Generic;
-using SQLiteNetExtensions.Attributes;
 
 namespace ZenleVik.Alphabet.Data
 {

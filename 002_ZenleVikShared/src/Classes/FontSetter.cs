@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using ZenleVik.Shared;
-using ZenleVik.Shared.Resources;
 
 namespace ZenleVik.Shared.Classes
 {

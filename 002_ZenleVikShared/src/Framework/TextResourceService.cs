@@ -2,6 +2,8 @@ using System.Windows;
 
 namespace ZenleVik.Shared.Framework
 {
+    using Application = System.Windows.Application;
+
     public class TextResourceService
     {
         /// <summary>

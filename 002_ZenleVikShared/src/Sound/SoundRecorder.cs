@@ -6,6 +6,7 @@ namespace ZenleVik.Shared.Sound
     using System.Media;
     using System.Threading;
     using System.Windows.Media;
+    using NAudio.Utils;
     using NAudio.Wave;
 
     /// <summary>

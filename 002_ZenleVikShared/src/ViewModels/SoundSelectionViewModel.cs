@@ -1,6 +1,5 @@
 using System;
 using ZenleVik.Shared.Application;
-using ZenleVik.Shared.Core;
 using ZenleVik.Shared.Framework;
 using ZenleVik.Shared.Interfaces;
 using ZenleVik.Shared.Sound;

@@ -8,7 +8,6 @@ using Caliburn.Micro;
 
 using ZenleVik.Alphabet.Application;
 using ZenleVik.Alphabet.Domain;
-using ZenleVik.Alphabet.Domain.DataContracts;
 using ZenleVik.Alphabet.Helpers;
 using ZenleVik.Shared.Framework;
 using ZenleVik.Shared.ViewModels;

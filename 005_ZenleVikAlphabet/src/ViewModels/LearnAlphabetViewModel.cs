@@ -40,7 +40,7 @@ namespace ZenleVik.Alphabet.ViewModels
                                                     SelectedLetter = e.KeyPressed.ToUpper();
                                                 };
             KeyboardViewModel.LettersToHide = generalOptions.LearnLettersToHide.GetAll();
-            KeyboardViewModel.DisplayInUpperCase = generalOptions.LearnDisplayType == LearnDisplayTypes.Upper;
+            KeyboardViewModel.DisplayInUpperCase = generalOptions.LearnDisplayType == LearnDisplayTypes.UpperCase;
             KeyboardViewModel.KeyboardStyle = generalOptions.ShowQwertyKeyboard ? KeyboardStyles.Qwerty : KeyboardStyles.Abc;
             SelectedLetter = "A";
 
@@ -120,9 +120,9 @@ namespace ZenleVik.Alphabet.ViewModels
                     switch (generalOptions.LearnDisplayType)
                     {
                         // Both shows the letter twice, e.g. "B" becomes "Bb".
-                        case LearnDisplayTypes.Both: return SelectedLetter.ToUpper() + SelectedLetter.ToLower();
-                        case LearnDisplayTypes.Lower: return SelectedLetter.ToLower();
-                        case LearnDisplayTypes.Upper: return SelectedLetter.ToUpper();
+                        case LearnDisplayTypes.BothCases: return SelectedLetter.ToUpper() + SelectedLetter.ToLower();
+                        case LearnDisplayTypes.LowerCase: return SelectedLetter.ToLower();
+                        case LearnDisplayTypes.UpperCase: return SelectedLetter.ToUpper();
                         default: return SelectedLetter.ToUpper() + SelectedLetter.ToLower();
                     }
                 return string.Empty;

@@ -111,7 +111,7 @@ namespace ZenleVik.Alphabet.ViewModels
         public void Register()
         {
             if (this.registrationService.Register(this.Username, this.LicenceKey,
-                this.IsSingleUserLicence ? LicenceTypes.SingleClient : LicenceTypes.SiteLicence))
+                this.IsSingleUserLicence ? LicenceTypes.SingleUser : LicenceTypes.Site))
             {
                 // Registration status is checked again before the options screen opens.
                 ApplicationModule.CheckRegistration();

@@ -1,0 +1,277 @@
+// Stand-in for Caliburn.Micro's WPF framework (not served by the package registry), written for
+// this project's callers and views.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Media3D;
+
+namespace Caliburn.Micro
+{
+    /// <summary>
+    /// cal:Message.Attach="[Event Click] = [Action Name(args)]", several joined by ';' (a bare
+    /// "[Action Name(args)]" or "Name(args)" means the Click event). Arguments: 'text', numbers,
+    /// true/false/null, $dataContext, $eventArgs and $source, each optionally followed by a property
+    /// path ($dataContext.Letter). When the event fires, the method is called on the nearest
+    /// DataContext up the tree (from the element itself) that has a method of that name taking that
+    /// many arguments.
+    /// </summary>
+    public static class Message
+    {
+        public static readonly DependencyProperty AttachProperty =
+            DependencyProperty.RegisterAttached("Attach", typeof(string), typeof(Message), new PropertyMetadata(null, OnAttachChanged));
+
+        private static readonly DependencyProperty TriggersProperty =
+            DependencyProperty.RegisterAttached("Triggers", typeof(List<ActionTrigger>), typeof(Message), new PropertyMetadata(null));
+
+        private static readonly Regex EventAndAction = new Regex(
+            @"^\[\s*Event\s+(?<event>\w+)\s*\]\s*=\s*\[\s*Action\s+(?<action>.+)\]$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+
+        private static readonly Regex ActionOnly = new Regex(
+            @"^(\[\s*Action\s+(?<action>.+)\]|(?<action>[^\[\]].*))$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+
+        private static readonly Regex NameAndArguments = new Regex(
+            @"^(?<name>\w+)\s*(\((?<args>.*)\))?\s*$", RegexOptions.Singleline);
+
+        public static string GetAttach(DependencyObject d)
+        {
+            return (string)d.GetValue(AttachProperty);
+        }
+
+        public static void SetAttach(DependencyObject d, string value)
+        {
+            d.SetValue(AttachProperty, value);
+        }
+
+        private static void OnAttachChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var previous = (List<ActionTrigger>)d.GetValue(TriggersProperty);
+            if (previous != null)
+            {
+                previous.ForEach(x => x.Detach());
+            }
+
+            var triggers = new List<ActionTrigger>();
+            foreach (var part in Split((string)e.NewValue ?? string.Empty, ';'))
+            {
+                var trigger = Parse(d, part);
+                if (trigger != null && trigger.Attach())
+                {
+                    triggers.Add(trigger);
+                }
+            }
+
+            d.SetValue(TriggersProperty, triggers);
+        }
+
+        private static ActionTrigger Parse(DependencyObject source, string text)
+        {
+            var full = EventAndAction.Match(text);
+            var match = full.Success ? full : ActionOnly.Match(text);
+            var action = match.Success ? NameAndArguments.Match(match.Groups["action"].Value.Trim()) : Match.Empty;
+            if (!action.Success)
+            {
+                LogManager.GetLog(typeof(Message)).Warn("Can't read the message '{0}'.", text);
+                return null;
+            }
+
+            var arguments = action.Groups["args"].Value.Trim().Length == 0
+                ? new string[0]
+                : Split(action.Groups["args"].Value, ',').ToArray();
+            return new ActionTrigger(source, full.Success ? full.Groups["event"].Value : "Click", action.Groups["name"].Value, arguments);
+        }
+
+        /// <summary>Splits at the separator outside 'quotes'; parts are trimmed, empty ones dropped.</summary>
+        private static IEnumerable<string> Split(string text, char separator)
+        {
+            var part = new StringBuilder();
+            var quoted = false;
+            foreach (var c in text + separator)
+            {
+                if (c == '\'')
+                {
+                    quoted = !quoted;
+                }
+
+                if (c == separator && !quoted)
+                {
+                    var trimmed = part.ToString().Trim();
+                    if (trimmed.Length > 0)
+                    {
+                        yield return trimmed;
+                    }
+
+                    part.Clear();
+                }
+                else
+                {
+                    part.Append(c);
+                }
+            }
+        }
+
+        internal static void Execute(DependencyObject source, string methodName, string[] arguments, EventArgs eventArgs)
+        {
+            object checkedContext = null;
+            for (var node = source; node != null; node = Parent(node))
+            {
+                var context = DataContextOf(node);
+                if (context == null || ReferenceEquals(context, checkedContext))
+                {
+                    continue;
+                }
+
+                checkedContext = context;
+                var method = ActionInvoker.FindMethod(context.GetType(), methodName, arguments.Length);
+                if (method != null)
+                {
+                    var values = arguments.Select(x => Evaluate(x, source, eventArgs)).ToArray();
+                    ActionInvoker.Invoke(context, method, values);
+                    return;
+                }
+            }
+
+            LogManager.GetLog(typeof(Message)).Warn("No method {0} taking {1} argument(s) on any DataContext above {2}.", methodName, arguments.Length, source);
+        }
+
+        private static object Evaluate(string argument, DependencyObject source, EventArgs eventArgs)
+        {
+            if (argument.Length >= 2 && argument[0] == '\'' && argument[argument.Length - 1] == '\'')
+            {
+                return argument.Substring(1, argument.Length - 2);
+            }
+
+            if (argument.StartsWith("$", StringComparison.Ordinal))
+            {
+                var path = argument.Substring(1).Split('.');
+                object value;
+                switch (path[0].ToLowerInvariant())
+                {
+                    case "datacontext": value = DataContextOf(source); break;
+                    case "eventargs": value = eventArgs; break;
+                    case "source": value = source; break;
+                    default:
+                        LogManager.GetLog(typeof(Message)).Warn("Unknown special value {0}; passed as text.", argument);
+                        return argument;
+                }
+
+                foreach (var name in path.Skip(1))
+                {
+                    if (value == null)
+                    {
+                        break;
+                    }
+
+                    var property = ActionInvoker.FindProperty(value.GetType(), name);
+                    if (property == null)
+                    {
+                        LogManager.GetLog(typeof(Message)).Warn("{0} has no property {1} (in {2}).", value.GetType().Name, name, argument);
+                        return null;
+                    }
+
+                    value = property.GetValue(value, null);
+                }
+
+                return value;
+            }
+
+            int whole;
+            double number;
+            bool flag;
+            if (int.TryParse(argument, NumberStyles.Integer, CultureInfo.InvariantCulture, out whole))
+            {
+                return whole;
+            }
+
+            if (double.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+            {
+                return number;
+            }
+
+            if (bool.TryParse(argument, out flag))
+            {
+                return flag;
+            }
+
+            return argument == "null" ? null : argument;
+        }
+
+        private static object DataContextOf(DependencyObject node)
+        {
+            var element = node as FrameworkElement;
+            if (element != null)
+            {
+                return element.DataContext;
+            }
+
+            var contentElement = node as FrameworkContentElement;
+            return contentElement == null ? null : contentElement.DataContext;
+        }
+
+        private static DependencyObject Parent(DependencyObject node)
+        {
+            var parent = node is Visual || node is Visual3D ? VisualTreeHelper.GetParent(node) : null;
+            if (parent == null)
+            {
+                parent = LogicalTreeHelper.GetParent(node);
+            }
+
+            var element = node as FrameworkElement;
+            if (parent == null && element != null)
+            {
+                parent = element.TemplatedParent;
+            }
+
+            return parent;
+        }
+
+        /// <summary>One [Event] = [Action] pair, subscribed to the element's CLR event.</summary>
+        private sealed class ActionTrigger
+        {
+            private static readonly MethodInfo OnEventMethod = typeof(ActionTrigger).GetMethod("OnEvent");
+            private readonly DependencyObject source;
+            private readonly string eventName;
+            private readonly string methodName;
+            private readonly string[] arguments;
+            private EventInfo eventInfo;
+            private Delegate handler;
+
+            public ActionTrigger(DependencyObject source, string eventName, string methodName, string[] arguments)
+            {
+                this.source = source;
+                this.eventName = eventName;
+                this.methodName = methodName;
+                this.arguments = arguments;
+            }
+
+            public bool Attach()
+            {
+                eventInfo = source.GetType().GetEvent(eventName);
+                handler = eventInfo == null ? null : Delegate.CreateDelegate(eventInfo.EventHandlerType, this, OnEventMethod, false);
+                if (handler == null)
+                {
+                    LogManager.GetLog(typeof(Message)).Warn("{0} has no event {1} with (sender, EventArgs) handlers for action {2}.", source.GetType().Name, eventName, methodName);
+                    return false;
+                }
+
+                eventInfo.AddEventHandler(source, handler);
+                return true;
+            }
+
+            public void Detach()
+            {
+                eventInfo.RemoveEventHandler(source, handler);
+            }
+
+            public void OnEvent(object sender, EventArgs e)
+            {
+                Execute(source, methodName, arguments, e);
+            }
+        }
+    }
+}

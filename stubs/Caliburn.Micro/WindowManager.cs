@@ -1,0 +1,149 @@
+// Stand-in for Caliburn.Micro's WPF framework (not served by the package registry), written for
+// this project's callers and views.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Data;
+
+namespace Caliburn.Micro
+{
+    public interface IWindowManager
+    {
+        /// <summary>Shows the model's view modally; returns the window's DialogResult.</summary>
+        bool? ShowDialog(object rootModel, object context = null, IDictionary<string, object> settings = null);
+
+        /// <summary>Shows the model's view in a window without waiting (the shell at start-up).</summary>
+        void ShowWindow(object rootModel, object context = null, IDictionary<string, object> settings = null);
+    }
+
+    /// <summary>
+    /// Shows a model in a window: its located view when that is a Window, otherwise the view placed
+    /// in a new Window. The model is bound to the view, activated before the window shows, and
+    /// deactivated and closed when the window closes. The window's Title is bound to the model's
+    /// DisplayName when the view sets none. settings are window property values by name.
+    /// </summary>
+    public class WindowManager : IWindowManager
+    {
+        public virtual bool? ShowDialog(object rootModel, object context = null, IDictionary<string, object> settings = null)
+        {
+            var window = CreateWindow(rootModel, context, settings, true);
+            return window.ShowDialog();
+        }
+
+        public virtual void ShowWindow(object rootModel, object context = null, IDictionary<string, object> settings = null)
+        {
+            var window = CreateWindow(rootModel, context, settings, false);
+            var application = Application.Current;
+            if (application != null && (application.MainWindow == null || !application.MainWindow.IsVisible))
+            {
+                // The shell shown at start-up is the program's main window.
+                application.MainWindow = window;
+            }
+
+            window.Show();
+        }
+
+        /// <summary>Screen.TryClose: a dialog closes with the result, any other window just closes.</summary>
+        internal static void CloseHost(object host, bool isDialog, bool? dialogResult)
+        {
+            var window = (Window)host;
+            if (isDialog && dialogResult.HasValue)
+            {
+                window.DialogResult = dialogResult; // closes the dialog
+            }
+            else
+            {
+                window.Close();
+            }
+        }
+
+        protected virtual Window CreateWindow(object rootModel, object context, IDictionary<string, object> settings, bool isDialog)
+        {
+            if (rootModel == null)
+            {
+                throw new ArgumentNullException("rootModel");
+            }
+
+            var view = ViewLocator.LocateForModel(rootModel, context) ?? ViewLocator.MissingView(rootModel);
+            var window = view as Window ?? new Window
+            {
+                Content = view,
+                SizeToContent = SizeToContent.WidthAndHeight,
+                WindowStartupLocation = isDialog ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen
+            };
+            ViewModelBinder.Bind(rootModel, view, context);
+
+            if (string.IsNullOrEmpty(window.Title) && !BindingOperations.IsDataBound(window, Window.TitleProperty)
+                && ActionInvoker.FindProperty(rootModel.GetType(), "DisplayName") != null)
+            {
+                window.SetBinding(Window.TitleProperty, new Binding("DisplayName") { Source = rootModel, Mode = BindingMode.OneWay });
+            }
+
+            if (isDialog)
+            {
+                var owner = ActiveWindow();
+                if (owner != null && !ReferenceEquals(owner, window))
+                {
+                    window.Owner = owner;
+                }
+            }
+
+            ApplySettings(window, settings);
+
+            var screen = rootModel as Screen;
+            if (screen != null)
+            {
+                screen.HostWindow = window;
+                screen.HostIsDialog = isDialog;
+                window.Closed += (sender, e) =>
+                {
+                    if (ReferenceEquals(screen.HostWindow, window))
+                    {
+                        screen.HostWindow = null;
+                        screen.HostIsDialog = false;
+                    }
+
+                    screen.Deactivate(true);
+                };
+                screen.Activate();
+            }
+
+            return window;
+        }
+
+        private static Window ActiveWindow()
+        {
+            var application = Application.Current;
+            if (application == null)
+            {
+                return null;
+            }
+
+            var windows = application.Windows.OfType<Window>().ToList();
+            return windows.FirstOrDefault(x => x.IsActive)
+                ?? (application.MainWindow != null && application.MainWindow.IsVisible ? application.MainWindow : null);
+        }
+
+        private static void ApplySettings(Window window, IDictionary<string, object> settings)
+        {
+            if (settings == null)
+            {
+                return;
+            }
+
+            foreach (var setting in settings)
+            {
+                var property = window.GetType().GetProperty(setting.Key);
+                if (property != null && property.CanWrite)
+                {
+                    property.SetValue(window, setting.Value, null);
+                }
+                else
+                {
+                    LogManager.GetLog(typeof(WindowManager)).Warn("Window setting {0} names no writable property of {1}.", setting.Key, window.GetType().Name);
+                }
+            }
+        }
+    }
+}
