@@ -1,7 +1,6 @@
 // Stand-in for Caliburn.Micro's WPF framework (not served by the package registry), written for
 // this project's callers and views.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
@@ -11,29 +10,29 @@ namespace Caliburn.Micro
     public interface IWindowManager
     {
         /// <summary>Shows the model's view modally; returns the window's DialogResult.</summary>
-        bool? ShowDialog(object rootModel, object context = null, IDictionary<string, object> settings = null);
+        bool? ShowDialog(object rootModel);
 
         /// <summary>Shows the model's view in a window without waiting (the shell at start-up).</summary>
-        void ShowWindow(object rootModel, object context = null, IDictionary<string, object> settings = null);
+        void ShowWindow(object rootModel);
     }
 
     /// <summary>
     /// Shows a model in a window: its located view when that is a Window, otherwise the view placed
     /// in a new Window. The model is bound to the view, activated before the window shows, and
     /// deactivated and closed when the window closes. The window's Title is bound to the model's
-    /// DisplayName when the view sets none. settings are window property values by name.
+    /// DisplayName when the view sets none.
     /// </summary>
     public class WindowManager : IWindowManager
     {
-        public virtual bool? ShowDialog(object rootModel, object context = null, IDictionary<string, object> settings = null)
+        public virtual bool? ShowDialog(object rootModel)
         {
-            var window = CreateWindow(rootModel, context, settings, true);
+            var window = CreateWindow(rootModel, true);
             return window.ShowDialog();
         }
 
-        public virtual void ShowWindow(object rootModel, object context = null, IDictionary<string, object> settings = null)
+        public virtual void ShowWindow(object rootModel)
         {
-            var window = CreateWindow(rootModel, context, settings, false);
+            var window = CreateWindow(rootModel, false);
             var application = Application.Current;
             if (application != null && (application.MainWindow == null || !application.MainWindow.IsVisible))
             {
@@ -58,21 +57,21 @@ namespace Caliburn.Micro
             }
         }
 
-        protected virtual Window CreateWindow(object rootModel, object context, IDictionary<string, object> settings, bool isDialog)
+        protected virtual Window CreateWindow(object rootModel, bool isDialog)
         {
             if (rootModel == null)
             {
                 throw new ArgumentNullException("rootModel");
             }
 
-            var view = ViewLocator.LocateForModel(rootModel, context) ?? ViewLocator.MissingView(rootModel);
+            var view = ViewLocator.LocateForModel(rootModel, null) ?? ViewLocator.MissingView(rootModel);
             var window = view as Window ?? new Window
             {
                 Content = view,
                 SizeToContent = SizeToContent.WidthAndHeight,
                 WindowStartupLocation = isDialog ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen
             };
-            ViewModelBinder.Bind(rootModel, view, context);
+            ViewModelBinder.Bind(rootModel, view, null);
 
             if (string.IsNullOrEmpty(window.Title) && !BindingOperations.IsDataBound(window, Window.TitleProperty)
                 && ActionInvoker.FindProperty(rootModel.GetType(), "DisplayName") != null)
@@ -88,8 +87,6 @@ namespace Caliburn.Micro
                     window.Owner = owner;
                 }
             }
-
-            ApplySettings(window, settings);
 
             var screen = rootModel as Screen;
             if (screen != null)
@@ -123,27 +120,6 @@ namespace Caliburn.Micro
             var windows = application.Windows.OfType<Window>().ToList();
             return windows.FirstOrDefault(x => x.IsActive)
                 ?? (application.MainWindow != null && application.MainWindow.IsVisible ? application.MainWindow : null);
-        }
-
-        private static void ApplySettings(Window window, IDictionary<string, object> settings)
-        {
-            if (settings == null)
-            {
-                return;
-            }
-
-            foreach (var setting in settings)
-            {
-                var property = window.GetType().GetProperty(setting.Key);
-                if (property != null && property.CanWrite)
-                {
-                    property.SetValue(window, setting.Value, null);
-                }
-                else
-                {
-                    LogManager.GetLog(typeof(WindowManager)).Warn("Window setting {0} names no writable property of {1}.", setting.Key, window.GetType().Name);
-                }
-            }
         }
     }
 }

@@ -130,10 +130,7 @@ namespace ZenleVik.Alphabet.ViewModels
             set
             {
                 this.generalOptions.LearnIncludePhonics = value;
-                // This setter raises the notification for LearnDisplayType, not
-                // LearnIncludePhonics, so bindings on LearnIncludePhonics are not told of the
-                // change.
-                this.NotifyOfPropertyChange(() => this.LearnDisplayType);
+                this.NotifyOfPropertyChange(() => this.LearnIncludePhonics);
             }
         }
 
