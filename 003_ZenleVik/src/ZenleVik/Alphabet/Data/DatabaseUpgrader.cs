@@ -10,7 +10,7 @@ namespace ZenleVik.Alphabet.Data
         {
             // The Phoneme table marks an upgraded database, so the script runs only while that
             // table is missing.
-            var tableCount = GetOpenConnection().Query<object>("SELECT name FROM sqlite_master WHERE type='table' AND name='Phoneme';").Count;
+            var tableCount = GetOpenConnection().QueryScalars<string>("SELECT name FROM sqlite_master WHERE type='table' AND name='Phoneme';").Count;
 
             if (tableCount <= 0)
             {
