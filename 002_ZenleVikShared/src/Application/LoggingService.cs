@@ -17,6 +17,7 @@ namespace ZenleVik.Shared.Application
 
 		public static void LogInformation(string message)
 		{
+			traceSource.TraceInformation(message);
 			traceSource.Flush();
 		}
 
@@ -36,6 +37,7 @@ namespace ZenleVik.Shared.Application
 				}
 			}
 
+			traceSource.TraceEvent(TraceEventType.Error, 0, message);
 			traceSource.Flush();
 		}
 	}

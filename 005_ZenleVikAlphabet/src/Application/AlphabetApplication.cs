@@ -17,7 +17,7 @@ namespace ZenleVik.Alphabet.Application
         protected override void SetRegistrationDetails()
         {
             RegistrationSpecificSettings = RegistrationSpecificSettings.GetFromString(
-@"REGISTRATION_SETTINGS_PLACEHOLDER");
+@"ChRla1NrdWhpUjdQWmsyMk1GMHBOWBIMYWxwaGFiZXQubGljGOgFIJkpKK4HMOsIOgJaQUIQWmVubGVWaWtBbHBoYWJldA==");
         }
     }
 }

@@ -1,0 +1,57 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Xunit;
+using ZenleVik.Shared.Application;
+
+namespace ZenleVik.Tests
+{
+    public class UpdateCheckTests
+    {
+        [Fact]
+        public void WebRequestorReturnsTheServedVersionAndReportsAClosedPort()
+        {
+            int port = FreePort();
+            string url = "http://127.0.0.1:" + port + "/version.txt";
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                listener.Start();
+                listener.BeginGetContext(result =>
+                {
+                    var context = listener.EndGetContext(result);
+                    var body = Encoding.ASCII.GetBytes("1.0.8.0");
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }, null);
+
+                Assert.Equal("1.0.8.0", Request(url));
+            }
+
+            Assert.StartsWith("failed:", Request("http://127.0.0.1:" + FreePort() + "/version.txt"));
+        }
+
+        private static string Request(string url)
+        {
+            string outcome = null;
+            var done = new ManualResetEventSlim();
+            var requestor = new WebRequestor(url, response => { outcome = response; done.Set(); }, 10000,
+                () => { outcome = "timed out"; done.Set(); },
+                message => { outcome = "failed: " + message; done.Set(); });
+            new Thread(requestor.StartWebRequest) { IsBackground = true }.Start();
+            Assert.True(done.Wait(TimeSpan.FromSeconds(15)));
+            return outcome;
+        }
+
+        private static int FreePort()
+        {
+            var socket = new TcpListener(IPAddress.Loopback, 0);
+            socket.Start();
+            int port = ((IPEndPoint)socket.LocalEndpoint).Port;
+            socket.Stop();
+            return port;
+        }
+    }
+}
