@@ -38,11 +38,6 @@ namespace Caliburn.Micro
             UiThread.Run(() => base.RemoveItem(index));
         }
 
-        protected override void MoveItem(int oldIndex, int newIndex)
-        {
-            UiThread.Run(() => base.MoveItem(oldIndex, newIndex));
-        }
-
         protected override void ClearItems()
         {
             UiThread.Run(() => base.ClearItems());

@@ -14,9 +14,8 @@ using System.Windows.Media.Media3D;
 namespace Caliburn.Micro
 {
     /// <summary>
-    /// cal:Message.Attach="[Event Click] = [Action Name(args)]", several joined by ';' (a bare
-    /// "[Action Name(args)]" or "Name(args)" means the Click event). Arguments: 'text', numbers,
-    /// true/false/null, $dataContext, $eventArgs and $source, each optionally followed by a property
+    /// cal:Message.Attach="[Event Click] = [Action Name(args)]", several joined by ';'. Arguments:
+    /// 'text', numbers, $dataContext, $eventArgs and $source, each optionally followed by a property
     /// path ($dataContext.Letter). When the event fires, the method is called on the nearest
     /// DataContext up the tree (from the element itself) that has a method of that name taking that
     /// many arguments.
@@ -31,9 +30,6 @@ namespace Caliburn.Micro
 
         private static readonly Regex EventAndAction = new Regex(
             @"^\[\s*Event\s+(?<event>\w+)\s*\]\s*=\s*\[\s*Action\s+(?<action>.+)\]$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-
-        private static readonly Regex ActionOnly = new Regex(
-            @"^(\[\s*Action\s+(?<action>.+)\]|(?<action>[^\[\]].*))$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
 
         private static readonly Regex NameAndArguments = new Regex(
             @"^(?<name>\w+)\s*(\((?<args>.*)\))?\s*$", RegexOptions.Singleline);
@@ -72,8 +68,7 @@ namespace Caliburn.Micro
         private static ActionTrigger Parse(DependencyObject source, string text)
         {
             var full = EventAndAction.Match(text);
-            var match = full.Success ? full : ActionOnly.Match(text);
-            var action = match.Success ? NameAndArguments.Match(match.Groups["action"].Value.Trim()) : Match.Empty;
+            var action = full.Success ? NameAndArguments.Match(full.Groups["action"].Value.Trim()) : Match.Empty;
             if (!action.Success)
             {
                 LogManager.GetLog(typeof(Message)).Warn("Can't read the message '{0}'.", text);
@@ -83,7 +78,7 @@ namespace Caliburn.Micro
             var arguments = action.Groups["args"].Value.Trim().Length == 0
                 ? new string[0]
                 : Split(action.Groups["args"].Value, ',').ToArray();
-            return new ActionTrigger(source, full.Success ? full.Groups["event"].Value : "Click", action.Groups["name"].Value, arguments);
+            return new ActionTrigger(source, full.Groups["event"].Value, action.Groups["name"].Value, arguments);
         }
 
         /// <summary>Splits at the separator outside 'quotes'; parts are trimmed, empty ones dropped.</summary>
@@ -182,7 +177,6 @@ namespace Caliburn.Micro
 
             int whole;
             double number;
-            bool flag;
             if (int.TryParse(argument, NumberStyles.Integer, CultureInfo.InvariantCulture, out whole))
             {
                 return whole;
@@ -193,12 +187,7 @@ namespace Caliburn.Micro
                 return number;
             }
 
-            if (bool.TryParse(argument, out flag))
-            {
-                return flag;
-            }
-
-            return argument == "null" ? null : argument;
+            return argument;
         }
 
         private static object DataContextOf(DependencyObject node)
