@@ -6,9 +6,8 @@ using System.Collections.ObjectModel;
 namespace Caliburn.Micro
 {
     /// <summary>
-    /// An ObservableCollection whose changes are made on the UI thread, synchronously: a background
-    /// task can Add and read Count straight after (SetupWordsViewModel does). Without a WPF
-    /// Application the change is made directly on the calling thread.
+    /// An ObservableCollection whose items are added on the UI thread, synchronously: a background
+    /// task can Add and read Count straight after (SetupWordsViewModel does).
     /// </summary>
     public class BindableCollection<T> : ObservableCollection<T>
     {
@@ -26,21 +25,6 @@ namespace Caliburn.Micro
             // An append computed off the UI thread is re-targeted at the end it finds there.
             var append = index == Count;
             UiThread.Run(() => base.InsertItem(append ? Count : index, item));
-        }
-
-        protected override void SetItem(int index, T item)
-        {
-            UiThread.Run(() => base.SetItem(index, item));
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            UiThread.Run(() => base.RemoveItem(index));
-        }
-
-        protected override void ClearItems()
-        {
-            UiThread.Run(() => base.ClearItems());
         }
     }
 }

@@ -6,14 +6,13 @@ namespace Caliburn.Micro
     /// A screen that shows one item at a time (AppViewModel shows every screen this way). The view
     /// shows ActiveItem through a ContentControl named ActiveItem.
     /// </summary>
-    public class Conductor<T> : Screen, IConductor where T : class
+    public class Conductor<T> : Screen where T : class
     {
         private T activeItem;
 
         public T ActiveItem
         {
             get { return activeItem; }
-            set { ActivateItem(value); }
         }
 
         /// <summary>
@@ -22,33 +21,13 @@ namespace Caliburn.Micro
         /// </summary>
         public virtual void ActivateItem(T item)
         {
-            if (item != null && ReferenceEquals(item, activeItem))
-            {
-                if (IsActive)
-                {
-                    ActivateChild(item);
-                }
-
-                return;
-            }
-
             var previous = activeItem as Screen;
             if (previous != null)
             {
                 previous.Deactivate(true);
-                if (ReferenceEquals(previous.Parent, this))
-                {
-                    previous.Parent = null;
-                }
             }
 
             activeItem = item;
-
-            var screen = item as Screen;
-            if (screen != null)
-            {
-                screen.Parent = this;
-            }
 
             if (IsActive)
             {
@@ -56,24 +35,6 @@ namespace Caliburn.Micro
             }
 
             NotifyOfPropertyChange("ActiveItem");
-        }
-
-        void IConductor.CloseItem(object item)
-        {
-            if (item != null && ReferenceEquals(item, activeItem))
-            {
-                ActivateItem(null);
-            }
-            else
-            {
-                LogManager.GetLog(GetType()).Warn("{0} was asked to close {1}, which is not its active item.", DisplayName, item);
-            }
-        }
-
-        protected override void OnActivate()
-        {
-            ActivateChild(activeItem);
-            base.OnActivate();
         }
 
         protected override void OnDeactivate(bool close)

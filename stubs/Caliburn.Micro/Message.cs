@@ -2,31 +2,25 @@
 // this project's callers and views.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Media;
-using System.Windows.Media.Media3D;
 
 namespace Caliburn.Micro
 {
     /// <summary>
-    /// cal:Message.Attach="[Event Click] = [Action Name(args)]", several joined by ';'. Arguments:
-    /// 'text', numbers, $dataContext, $eventArgs and $source, each optionally followed by a property
-    /// path ($dataContext.Letter). When the event fires, the method is called on the nearest
-    /// DataContext up the tree (from the element itself) that has a method of that name taking that
-    /// many arguments.
+    /// cal:Message.Attach="[Event Click] = [Action Name(args)]". Arguments: 'text', $dataContext and
+    /// $eventArgs, each optionally followed by a property path ($dataContext.Letter). When the event
+    /// fires, the method is called on the nearest DataContext up the tree (from the element itself)
+    /// that has a method of that name taking that many arguments.
     /// </summary>
     public static class Message
     {
         public static readonly DependencyProperty AttachProperty =
             DependencyProperty.RegisterAttached("Attach", typeof(string), typeof(Message), new PropertyMetadata(null, OnAttachChanged));
-
-        private static readonly DependencyProperty TriggersProperty =
-            DependencyProperty.RegisterAttached("Triggers", typeof(List<ActionTrigger>), typeof(Message), new PropertyMetadata(null));
 
         private static readonly Regex EventAndAction = new Regex(
             @"^\[\s*Event\s+(?<event>\w+)\s*\]\s*=\s*\[\s*Action\s+(?<action>.+)\]$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
@@ -46,23 +40,11 @@ namespace Caliburn.Micro
 
         private static void OnAttachChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var previous = (List<ActionTrigger>)d.GetValue(TriggersProperty);
-            if (previous != null)
+            var trigger = Parse(d, ((string)e.NewValue).Trim());
+            if (trigger != null)
             {
-                previous.ForEach(x => x.Detach());
+                trigger.Attach();
             }
-
-            var triggers = new List<ActionTrigger>();
-            foreach (var part in Split((string)e.NewValue ?? string.Empty, ';'))
-            {
-                var trigger = Parse(d, part);
-                if (trigger != null && trigger.Attach())
-                {
-                    triggers.Add(trigger);
-                }
-            }
-
-            d.SetValue(TriggersProperty, triggers);
         }
 
         private static ActionTrigger Parse(DependencyObject source, string text)
@@ -141,70 +123,38 @@ namespace Caliburn.Micro
                 return argument.Substring(1, argument.Length - 2);
             }
 
-            if (argument.StartsWith("$", StringComparison.Ordinal))
+            // $dataContext or $eventArgs, then the property path.
+            var path = argument.Substring(1).Split('.');
+            var value = path[0].Equals("dataContext", StringComparison.OrdinalIgnoreCase) ? DataContextOf(source) : eventArgs;
+            foreach (var name in path.Skip(1))
             {
-                var path = argument.Substring(1).Split('.');
-                object value;
-                switch (path[0].ToLowerInvariant())
+                if (value == null)
                 {
-                    case "datacontext": value = DataContextOf(source); break;
-                    case "eventargs": value = eventArgs; break;
-                    case "source": value = source; break;
-                    default:
-                        LogManager.GetLog(typeof(Message)).Warn("Unknown special value {0}; passed as text.", argument);
-                        return argument;
+                    break;
                 }
 
-                foreach (var name in path.Skip(1))
+                var property = ActionInvoker.FindProperty(value.GetType(), name);
+                if (property == null)
                 {
-                    if (value == null)
-                    {
-                        break;
-                    }
-
-                    var property = ActionInvoker.FindProperty(value.GetType(), name);
-                    if (property == null)
-                    {
-                        LogManager.GetLog(typeof(Message)).Warn("{0} has no property {1} (in {2}).", value.GetType().Name, name, argument);
-                        return null;
-                    }
-
-                    value = property.GetValue(value, null);
+                    LogManager.GetLog(typeof(Message)).Warn("{0} has no property {1} (in {2}).", value.GetType().Name, name, argument);
+                    return null;
                 }
 
-                return value;
+                value = property.GetValue(value, null);
             }
 
-            int whole;
-            double number;
-            if (int.TryParse(argument, NumberStyles.Integer, CultureInfo.InvariantCulture, out whole))
-            {
-                return whole;
-            }
-
-            if (double.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
-            {
-                return number;
-            }
-
-            return argument;
+            return value;
         }
 
         private static object DataContextOf(DependencyObject node)
         {
             var element = node as FrameworkElement;
-            if (element != null)
-            {
-                return element.DataContext;
-            }
-
-            var contentElement = node as FrameworkContentElement;
-            return contentElement == null ? null : contentElement.DataContext;
+            return element == null ? null : element.DataContext;
         }
 
         private static DependencyObject Parent(DependencyObject node)
         {
-            var parent = node is Visual || node is Visual3D ? VisualTreeHelper.GetParent(node) : null;
+            var parent = node is Visual ? VisualTreeHelper.GetParent(node) : null;
             if (parent == null)
             {
                 parent = LogicalTreeHelper.GetParent(node);
@@ -227,8 +177,6 @@ namespace Caliburn.Micro
             private readonly string eventName;
             private readonly string methodName;
             private readonly string[] arguments;
-            private EventInfo eventInfo;
-            private Delegate handler;
 
             public ActionTrigger(DependencyObject source, string eventName, string methodName, string[] arguments)
             {
@@ -238,23 +186,17 @@ namespace Caliburn.Micro
                 this.arguments = arguments;
             }
 
-            public bool Attach()
+            public void Attach()
             {
-                eventInfo = source.GetType().GetEvent(eventName);
-                handler = eventInfo == null ? null : Delegate.CreateDelegate(eventInfo.EventHandlerType, this, OnEventMethod, false);
+                var eventInfo = source.GetType().GetEvent(eventName);
+                var handler = eventInfo == null ? null : Delegate.CreateDelegate(eventInfo.EventHandlerType, this, OnEventMethod, false);
                 if (handler == null)
                 {
                     LogManager.GetLog(typeof(Message)).Warn("{0} has no event {1} with (sender, EventArgs) handlers for action {2}.", source.GetType().Name, eventName, methodName);
-                    return false;
+                    return;
                 }
 
                 eventInfo.AddEventHandler(source, handler);
-                return true;
-            }
-
-            public void Detach()
-            {
-                eventInfo.RemoveEventHandler(source, handler);
             }
 
             public void OnEvent(object sender, EventArgs e)

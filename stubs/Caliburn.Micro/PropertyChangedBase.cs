@@ -3,7 +3,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
-using System.Runtime.CompilerServices;
 
 namespace Caliburn.Micro
 {
@@ -15,7 +14,7 @@ namespace Caliburn.Micro
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public virtual void NotifyOfPropertyChange([CallerMemberName] string propertyName = null)
+        public virtual void NotifyOfPropertyChange(string propertyName)
         {
             var handler = PropertyChanged;
             if (handler != null)
@@ -32,14 +31,7 @@ namespace Caliburn.Micro
 
         private static string GetMemberName(LambdaExpression expression)
         {
-            var body = expression.Body;
-            var unary = body as UnaryExpression;
-            if (unary != null && unary.NodeType == ExpressionType.Convert)
-            {
-                body = unary.Operand;
-            }
-
-            var member = body as MemberExpression;
+            var member = expression.Body as MemberExpression;
             if (member == null)
             {
                 throw new ArgumentException("The expression must read a property, as in () => Name.", "property");

@@ -7,21 +7,13 @@ namespace Caliburn.Micro
 {
     public class DeactivationEventArgs : EventArgs
     {
-        /// <summary>True when the screen was closed, not just deactivated.</summary>
-        public bool WasClosed { get; set; }
-    }
-
-    /// <summary>Lets a screen ask the conductor that shows it to close it.</summary>
-    internal interface IConductor
-    {
-        void CloseItem(object item);
     }
 
     /// <summary>
     /// A view model with a lifecycle: initialised once on first activation, activated and
     /// deactivated by its conductor or the window manager, told when its bound view has loaded, and
-    /// able to close the window or conductor that shows it. Holds no WPF type, so it loads without
-    /// WPF; the window work is done by WindowManager.
+    /// able to close the window that shows it. Holds no WPF type, so it loads without WPF; the
+    /// window work is done by WindowManager.
     /// </summary>
     public class Screen : PropertyChangedBase
     {
@@ -58,9 +50,6 @@ namespace Caliburn.Micro
             }
         }
 
-        /// <summary>The conductor showing this screen, if any.</summary>
-        internal object Parent { get; set; }
-
         /// <summary>The window WindowManager opened for this screen, while it is open.</summary>
         internal object HostWindow { get; set; }
 
@@ -73,26 +62,10 @@ namespace Caliburn.Micro
             return views.TryGetValue(context ?? DefaultContext, out view) ? view : null;
         }
 
-        /// <summary>
-        /// Closes the window WindowManager opened for this screen, as a dialog with the given result;
-        /// otherwise asks the conductor showing it to close it.
-        /// </summary>
+        /// <summary>Closes the window WindowManager opened for this screen, as a dialog with the given result.</summary>
         public virtual void TryClose(bool? dialogResult = null)
         {
-            if (HostWindow != null)
-            {
-                WindowManager.CloseHost(HostWindow, HostIsDialog, dialogResult);
-                return;
-            }
-
-            var conductor = Parent as IConductor;
-            if (conductor != null)
-            {
-                conductor.CloseItem(this);
-                return;
-            }
-
-            LogManager.GetLog(GetType()).Warn("{0} is shown neither in its own window nor by a conductor, so TryClose has nothing to close.", DisplayName);
+            WindowManager.CloseHost(HostWindow, HostIsDialog, dialogResult);
         }
 
         internal void Activate()
@@ -125,7 +98,7 @@ namespace Caliburn.Micro
             var handler = Deactivated;
             if (handler != null)
             {
-                handler(this, new DeactivationEventArgs { WasClosed = close });
+                handler(this, new DeactivationEventArgs());
             }
 
             if (close)

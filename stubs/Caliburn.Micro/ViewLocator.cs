@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 
 namespace Caliburn.Micro
 {
@@ -22,26 +21,9 @@ namespace Caliburn.Micro
             return modelType.FullName.Replace("ViewModels", "Views").Replace("ViewModel", "View");
         }
 
-        /// <summary>
-        /// The model itself when it is a UIElement; the screen's earlier view for the context when
-        /// that is not shown anywhere; otherwise a new instance of the view type. Null (logged) when
-        /// there is no view type.
-        /// </summary>
-        public static UIElement LocateForModel(object model, object context)
+        /// <summary>A new instance of the model's view type; null (logged) when there is none.</summary>
+        public static UIElement LocateForModel(object model)
         {
-            var element = model as UIElement;
-            if (element != null)
-            {
-                return element;
-            }
-
-            var screen = model as Screen;
-            var earlier = screen == null ? null : screen.GetView(context) as FrameworkElement;
-            if (earlier != null && !(earlier is Window) && earlier.Parent == null && VisualTreeHelper.GetParent(earlier) == null)
-            {
-                return earlier;
-            }
-
             var viewType = FindViewType(model.GetType());
             if (viewType == null)
             {
@@ -52,7 +34,7 @@ namespace Caliburn.Micro
             return (UIElement)Activator.CreateInstance(viewType);
         }
 
-        /// <summary>What is shown in place of a view that can't be found or hosted.</summary>
+        /// <summary>What is shown in place of a view that can't be found.</summary>
         public static UIElement MissingView(object model)
         {
             return new TextBlock { Text = "Cannot find a view for " + model.GetType().FullName + "." };

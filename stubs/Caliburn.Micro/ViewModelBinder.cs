@@ -35,12 +35,6 @@ namespace Caliburn.Micro
             element.DataContext = model;
             Conventions.Apply(model, element);
 
-            if (element.IsLoaded)
-            {
-                Loaded(model, element, screen, context);
-                return;
-            }
-
             RoutedEventHandler onLoaded = null;
             onLoaded = (sender, e) =>
             {
@@ -63,10 +57,10 @@ namespace Caliburn.Micro
     }
 
     /// <summary>
-    /// The conventions the views rely on. A named ButtonBase calls the model's method of that name
-    /// (parameterless, or with only optional parameters) on Click, enabled by a bool Can&lt;Name&gt;
-    /// property when there is one. A named ContentControl shows the model's property of that name:
-    /// a string or value directly, anything else through its own located and bound view (View.Model).
+    /// The conventions the views rely on. A named ButtonBase calls the model's parameterless method
+    /// of that name on Click, enabled by a bool Can&lt;Name&gt; property when there is one. A named
+    /// ContentControl shows the model's property of that name through its own located and bound
+    /// view (View.Model).
     /// </summary>
     internal static class Conventions
     {
@@ -148,11 +142,6 @@ namespace Caliburn.Micro
 
         private static bool ApplyButton(object model, ButtonBase button)
         {
-            if (!string.IsNullOrEmpty(Message.GetAttach(button)) || button.Command != null)
-            {
-                return false;
-            }
-
             var method = ActionInvoker.FindMethod(model.GetType(), button.Name, 0);
             if (method == null)
             {
@@ -182,11 +171,7 @@ namespace Caliburn.Micro
                 return false;
             }
 
-            var binding = new Binding(property.Name) { Source = model, Mode = BindingMode.OneWay };
-            var target = property.PropertyType == typeof(string) || property.PropertyType.IsValueType
-                ? ContentControl.ContentProperty
-                : View.ModelProperty;
-            control.SetBinding(target, binding);
+            control.SetBinding(View.ModelProperty, new Binding(property.Name) { Source = model, Mode = BindingMode.OneWay });
             return true;
         }
     }

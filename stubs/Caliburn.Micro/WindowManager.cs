@@ -17,10 +17,9 @@ namespace Caliburn.Micro
     }
 
     /// <summary>
-    /// Shows a model in a window: its located view when that is a Window, otherwise the view placed
-    /// in a new Window. The model is bound to the view, activated before the window shows, and
-    /// deactivated and closed when the window closes. The window's Title is bound to the model's
-    /// DisplayName when the view sets none.
+    /// Shows a model in its located view, which is a Window. The model is bound to the view,
+    /// activated before the window shows, and deactivated and closed when the window closes. The
+    /// window's Title is bound to the model's DisplayName when the view sets none.
     /// </summary>
     public class WindowManager : IWindowManager
     {
@@ -32,15 +31,7 @@ namespace Caliburn.Micro
 
         public virtual void ShowWindow(object rootModel)
         {
-            var window = CreateWindow(rootModel, false);
-            var application = Application.Current;
-            if (application != null && (application.MainWindow == null || !application.MainWindow.IsVisible))
-            {
-                // The shell shown at start-up is the program's main window.
-                application.MainWindow = window;
-            }
-
-            window.Show();
+            CreateWindow(rootModel, false).Show();
         }
 
         /// <summary>Screen.TryClose: a dialog closes with the result, any other window just closes.</summary>
@@ -64,14 +55,8 @@ namespace Caliburn.Micro
                 throw new ArgumentNullException("rootModel");
             }
 
-            var view = ViewLocator.LocateForModel(rootModel, null) ?? ViewLocator.MissingView(rootModel);
-            var window = view as Window ?? new Window
-            {
-                Content = view,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                WindowStartupLocation = isDialog ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen
-            };
-            ViewModelBinder.Bind(rootModel, view, null);
+            var window = (Window)ViewLocator.LocateForModel(rootModel);
+            ViewModelBinder.Bind(rootModel, window, null);
 
             if (string.IsNullOrEmpty(window.Title) && !BindingOperations.IsDataBound(window, Window.TitleProperty)
                 && ActionInvoker.FindProperty(rootModel.GetType(), "DisplayName") != null)

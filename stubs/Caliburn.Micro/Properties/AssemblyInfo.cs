@@ -2,6 +2,5 @@
 // this project's callers and views.
 using System.Windows.Markup;
 
-// Lets the views write xmlns:cal="http://www.caliburnproject.org" for View.Model and Message.Attach.
+// Lets the views write xmlns:cal="http://www.caliburnproject.org" for Message.Attach.
 [assembly: XmlnsDefinition("http://www.caliburnproject.org", "Caliburn.Micro")]
-[assembly: XmlnsPrefix("http://www.caliburnproject.org", "cal")]
