@@ -28,11 +28,6 @@ namespace Caliburn.Micro
         private static readonly Regex NameAndArguments = new Regex(
             @"^(?<name>\w+)\s*(\((?<args>.*)\))?\s*$", RegexOptions.Singleline);
 
-        public static string GetAttach(DependencyObject d)
-        {
-            return (string)d.GetValue(AttachProperty);
-        }
-
         public static void SetAttach(DependencyObject d, string value)
         {
             d.SetValue(AttachProperty, value);

@@ -27,7 +27,7 @@ namespace Caliburn.Micro
             }
 
             var element = view as FrameworkElement;
-            if (element == null || ReferenceEquals(view, model))
+            if (element == null)
             {
                 return;
             }
@@ -165,8 +165,7 @@ namespace Caliburn.Micro
             var property = ActionInvoker.FindProperty(model.GetType(), control.Name);
             if (property == null || !property.CanRead
                 || control.ReadLocalValue(ContentControl.ContentProperty) != DependencyProperty.UnsetValue
-                || BindingOperations.IsDataBound(control, ContentControl.ContentProperty)
-                || control.ReadLocalValue(View.ModelProperty) != DependencyProperty.UnsetValue)
+                || BindingOperations.IsDataBound(control, ContentControl.ContentProperty))
             {
                 return false;
             }
