@@ -116,7 +116,7 @@ namespace ZenleVik.Shared.Application
 		/// <param name="fileContents">File contents to write</param>
 		public string CreateFile(string subDirectories, string filename, string fileContents)
 		{
-			// This overload does not create the target directory, so it must already exist.
+			// The target directory is created if it doesn't exist yet, as the byte overload does.
 			return WriteTextFile(subDirectories, filename, fileContents);
 		}
 
@@ -163,8 +163,11 @@ namespace ZenleVik.Shared.Application
 		public bool IsApplicationFile(string filePath)
 		{
 			// The base path is read again on every call, so changing StoreDataLocally changes
-			// which files count as application files. The comparison ignores case.
-			return filePath.StartsWith(GetBasePath(), StringComparison.InvariantCultureIgnoreCase);
+			// which files count as application files. Both paths are made full first, so ".."
+			// segments and a sibling folder that shares the name's start don't count. The
+			// comparison ignores case.
+			string basePath = Path.GetFullPath(GetBasePath()).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			return Path.GetFullPath(filePath).StartsWith(basePath, StringComparison.InvariantCultureIgnoreCase);
 		}
 
 		/// <summary>
@@ -186,8 +189,8 @@ namespace ZenleVik.Shared.Application
 
 			if (!withExtension)
 			{
-				// Strips the extension text from the name. For example, "cat.jpg" becomes "cat".
-				filename = filename.Replace(fileInfo.Extension, string.Empty);
+				// Strips the extension from the end of the name. For example, "cat.jpg" becomes "cat".
+				filename = Path.GetFileNameWithoutExtension(filename);
 			}
 
 			return filename;
@@ -353,6 +356,9 @@ namespace ZenleVik.Shared.Application
 			filename = this.SanitiseFilename(filename);
 
 			string directoryPath = this.GetFileDirectoryPath(subDirectories);
+
+			// Create the directory path if it doesnt already exist
+			CreateDirectory(directoryPath);
 
 			// Path for writing the file
 			string path = directoryPath + "\\" + filename;
