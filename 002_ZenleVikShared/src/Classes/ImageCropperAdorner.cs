@@ -88,11 +88,12 @@ namespace ZenleVik.Shared.Classes
         /// </summary>
         public Int32Rect GetActualImageCoordinates(BitmapSource bitmapImage)
         {
-            // Rounding each value separately can put x plus width one pixel past the image edge.
+            // Rounding each value separately can put x plus width one pixel past the image edge, so
+            // the width and height are held to what is left of the image.
             int x = (int)Math.Round((rectangleX / this.RenderSize.Width) * bitmapImage.PixelWidth);
             int y = (int)Math.Round((rectangleY / this.RenderSize.Height) * bitmapImage.PixelHeight);
-            int width = (int)Math.Round((rectangle.Width / this.RenderSize.Width) * bitmapImage.PixelWidth);
-            int height = (int)Math.Round((rectangle.Height / this.RenderSize.Height) * bitmapImage.PixelHeight);
+            int width = Math.Min((int)Math.Round((rectangle.Width / this.RenderSize.Width) * bitmapImage.PixelWidth), bitmapImage.PixelWidth - x);
+            int height = Math.Min((int)Math.Round((rectangle.Height / this.RenderSize.Height) * bitmapImage.PixelHeight), bitmapImage.PixelHeight - y);
 
             return new Int32Rect(x, y, width, height);
         }

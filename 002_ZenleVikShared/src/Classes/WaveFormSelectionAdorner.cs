@@ -75,9 +75,9 @@ namespace ZenleVik.Shared.Classes
 
         protected override Size ArrangeOverride(Size finalSize)
         {
-            // Leaves 30 units below the selection band; a height under 30 gives a negative value,
-            // which WPF rejects.
-            rectangle.Height = finalSize.Height - 30;
+            // Leaves 30 units below the selection band; a height under 30 gives an empty band, as
+            // WPF rejects a negative height.
+            rectangle.Height = Math.Max(0, finalSize.Height - 30);
             canvas.Arrange(new Rect(finalSize));
             return base.ArrangeOverride(finalSize);
         }
@@ -99,12 +99,13 @@ namespace ZenleVik.Shared.Classes
             if (canvas.IsMouseCaptured)
                 canvas.ReleaseMouseCapture();
 
-            // Set on every mouse up, even a click without dragging, which keeps the previous
-            // rectangle position and width.
-            HasSelection = true;
+            // A click without dragging keeps the previous rectangle position and width; before any
+            // drag or after Clear no rectangle shows, so there is no selection.
+            HasSelection = rectangle.Visibility == System.Windows.Visibility.Visible;
 
             //If there is a selection, need to calculate the start and end times
-            CalculateSelectionTimes();
+            if (HasSelection)
+                CalculateSelectionTimes();
         }
 
         private void Canvas_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
