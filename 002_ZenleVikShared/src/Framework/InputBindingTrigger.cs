@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Interactivity;
 
 namespace ZenleVik.Shared.Framework
@@ -84,8 +85,8 @@ namespace ZenleVik.Shared.Framework
         }
 
         /// <summary>
-        /// Walks logical Parent links upward until a Window is found, so the element must have a
-        /// Window among its logical ancestors.
+        /// Walks Parent links upward until a Window is found, taking the visual parent where there
+        /// is no logical one (an element in a data or control template).
         /// </summary>
         private Window GetWindow(FrameworkElement frameworkElement)
         {
@@ -95,7 +96,7 @@ namespace ZenleVik.Shared.Framework
             }
             else
             {
-                FrameworkElement parent = frameworkElement.Parent as FrameworkElement;
+                FrameworkElement parent = (frameworkElement.Parent ?? VisualTreeHelper.GetParent(frameworkElement)) as FrameworkElement;
                 return GetWindow(parent);
             }
         }
