@@ -81,10 +81,13 @@ namespace ZenleVik.Alphabet
 
             builder.RegisterAssemblyTypes(typeof(AlphabetModule).Assembly, typeof(BaseViewModel).Assembly)
                 .Where(type => type.Name.EndsWith("ViewModel"));
+            // ViewModelFactory.GetViewModel(name) finds a screen by its type name.
+            builder.RegisterAssemblyTypes(typeof(AlphabetModule).Assembly, typeof(BaseViewModel).Assembly)
+                .AssignableTo<BaseViewModel>().Named<BaseViewModel>(type => type.Name);
 
             // The shell is one; word setup is shown again after an edit, whose handlers update its list.
             builder.RegisterType<AppViewModel>().SingleInstance();
-            builder.RegisterType<SetupWordsViewModel>().SingleInstance();
+            builder.RegisterType<SetupWordsViewModel>().AsSelf().Named<BaseViewModel>(nameof(SetupWordsViewModel)).SingleInstance();
 
             return builder.Build();
         }

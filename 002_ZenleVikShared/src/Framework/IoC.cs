@@ -27,7 +27,7 @@ namespace ZenleVik.Shared.Framework
 
         public static T GetInstance<T>(string contractName = null)
         {
-            return container.Resolve<T>();
+            return contractName == null ? container.Resolve<T>() : container.ResolveNamed<T>(contractName);
         }
 
         public static void Compose(object objectToCompose)

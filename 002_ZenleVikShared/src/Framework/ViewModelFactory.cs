@@ -20,7 +20,7 @@ namespace ZenleVik.Shared.Framework
         }
 
         /// <summary>
-        /// The name is passed to IoC.GetInstance, which resolves by the requested type.
+        /// The name is passed to IoC.GetInstance, which resolves the view model registered under it.
         /// </summary>
         public static BaseViewModel GetViewModel(string viewModelName)
         {
