@@ -89,6 +89,7 @@ namespace ZenleVik.Shared.ViewModels
             set
             {
                 currentImage = value;
+                cachedImage = null;
                 NotifyOfPropertyChange(() => CurrentImage);
                 NotifyOfPropertyChange(() => Image);
                 NotifyOfPropertyChange(() => HasImage);
@@ -176,8 +177,8 @@ namespace ZenleVik.Shared.ViewModels
         public void RotateLeft()
         {
             var image = ImageUtils.RotateImage(Image, -90);
-            // cachedImage is not cleared here, so GetImage after rotating still returns the
-            // pre-rotation picture.
+            // Setting CurrentImage clears cachedImage, so GetImage after rotating resizes the
+            // rotated picture.
             CurrentImage = ImageUtils.ImageToArray(image, 100);
 
             IsNewImage = true;
