@@ -68,6 +68,8 @@ namespace ZenleVik.Shared.Classes
         #region Exception Handling
         internal static void Current_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
+            // Handled here, so the domain handler doesn't report it and close the application again.
+            e.Handled = true;
             HandleException(e.Exception);
         }
 
@@ -86,8 +88,9 @@ namespace ZenleVik.Shared.Classes
         }
 
         /// <summary>
-        /// Every unhandled error ends the application: the finally block shuts down even if logging
-        /// or the message box throws, and that exception is then rethrown.
+        /// Every unhandled error ends the application: the finally block shuts down, through the UI
+        /// dispatcher when the error came from another thread, even if logging or the message box
+        /// throws, and that exception is then rethrown.
         /// </summary>
         private static void HandleException(Exception exception)
         {
@@ -102,7 +105,7 @@ namespace ZenleVik.Shared.Classes
             }
             finally
             {
-                CloseApplication();
+                Application.Current.Dispatcher.Invoke(new Action(CloseApplication));
             }
         }
         #endregion
