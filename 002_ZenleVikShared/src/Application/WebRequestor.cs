@@ -17,10 +17,9 @@ namespace ZenleVik.Shared.Application
 		private const int BUFFER_SIZE = 1024;
 
 		/// <summary>
-		/// This event is static and so shared by every instance. StartWebRequest waits on it until
-		/// a callback sets it.
+		/// Each request has its own event. StartWebRequest waits on it until a callback sets it.
 		/// </summary>
-		private static ManualResetEvent allDone = new ManualResetEvent(false);
+		private ManualResetEvent allDone = new ManualResetEvent(false);
 
 		private string url;
 
@@ -31,6 +30,8 @@ namespace ZenleVik.Shared.Application
 		private Action<string> requestFailed;
 
 		private int timeOut;
+
+		private bool timedOut;
 		#endregion
 
 		/// <summary>
@@ -102,7 +103,7 @@ namespace ZenleVik.Shared.Application
 
 		#region Private Methods
 
-		private static void CloseStream(Stream responseStream)
+		private void CloseStream(Stream responseStream)
 		{
 			responseStream.Close();
 			allDone.Set();
@@ -119,7 +120,12 @@ namespace ZenleVik.Shared.Application
 
 				if (myRequestState.Response.StatusCode != HttpStatusCode.OK)
 				{
-					this.requestFailed(myRequestState.Response.StatusDescription);
+					allDone.Set();
+					if (this.requestFailed != null)
+					{
+						this.requestFailed(myRequestState.Response.StatusDescription);
+					}
+					return;
 				}
 
 				// Read the response into a stream
@@ -132,22 +138,22 @@ namespace ZenleVik.Shared.Application
 
 				string response = Encoding.ASCII.GetString(read, 0, bytesRead);
 
+				// The stream is closed and the waiting thread released before the completion
+				// callback runs.
+				CloseStream(responseStream);
 				if (this.requestComplete != null)
 				{
-					// The stream is closed and the waiting thread released before the completion
-					// callback runs.
-					CloseStream(responseStream);
 					this.requestComplete(response);
 				}
 			}
 			catch (Exception e)
 			{
 				// Need to signal that an unexpected result happened, otherwise we end up hanging on the request.		
-				if (this.requestFailed != null)
+				// The event is set before reporting the failure so that StartWebRequest stops
+				// waiting. A request aborted by the timeout has already been reported as timed out.
+				allDone.Set();
+				if (this.requestFailed != null && !this.timedOut)
 				{
-					// The event is set before reporting the failure so that StartWebRequest stops
-					// waiting. This only happens when a failure callback was supplied.
-					allDone.Set();
 					this.requestFailed(e.Message);
 				}
 			}
@@ -157,9 +163,10 @@ namespace ZenleVik.Shared.Application
 		private void TimeoutCallback(object state, bool timedOut)
 		{
 			// timedOut is false when the response arrived in time. Abort makes EndGetResponse
-			// throw in RespCallback, so the failure callback may also run after a timeout.
+			// throw in RespCallback, which then reports no failure, as the timeout is reported here.
 			if (timedOut)
 			{
+				this.timedOut = true;
 				HttpWebRequest request = state as HttpWebRequest;
 
 				if (request != null)
