@@ -28,7 +28,7 @@ namespace ZenleVik.Shared.Converters
 
             // Matching ignores case, so shortdate and ShortDate both work; any other value gives
             // an empty string.
-            switch (parm.ToUpper())
+            switch (parm.ToUpperInvariant())
             {
                 case "SHORTTIME":
                     return ((DateTime)value).ToShortTimeString();

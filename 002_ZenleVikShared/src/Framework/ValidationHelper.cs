@@ -86,7 +86,7 @@ namespace ZenleVik.Shared.Framework
                 return true; //Email Address is optional
             }
 
-            string regex = @"^[A-Z0-9._%+-]+@[A-Z0-9.-]+\.[A-Z]{2,4}$";
+            string regex = @"^[A-Z0-9._%+-]+@[A-Z0-9.-]+\.[A-Z]{2,}$";
             return Regex.IsMatch(email, regex, RegexOptions.IgnoreCase);
         }
     }
