@@ -86,15 +86,9 @@ namespace ZenleVik.Alphabet.Data
         {
             var db = GetOpenConnection();
 
-            var command = new SQLiteCommand(db);
-
-            // This runs a command with no SQL text and discards the result; the lookup that
-            // matters is the query below.
-            command.ExecuteQuery<Word>();
-
             // The LEFT JOINs keep a word even when its image or sound row is gone, and those
             // columns then come back null.
-            var wordQueryData = GetOpenConnection().Query<WordQueryData>(QueryWithData + " WHERE WordId=?", id);
+            var wordQueryData = db.Query<WordQueryData>(QueryWithData + " WHERE WordId=?", id);
 
             var words = this.ConvertToWord(wordQueryData);
 
