@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -31,6 +32,30 @@ namespace ZenleVik.Tests
             }
 
             Assert.StartsWith("failed:", Request("http://127.0.0.1:" + FreePort() + "/version.txt"));
+        }
+
+        [Fact]
+        public void AnOlderVersionWithATwoDigitPartOffersNoUpdate()
+        {
+            string url = ConfigurationManager.AppSettings["VersionUrl"];
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add(url.Substring(0, url.LastIndexOf('/') + 1));
+                listener.Start();
+                listener.BeginGetContext(result =>
+                {
+                    var context = listener.EndGetContext(result);
+                    var body = Encoding.ASCII.GetBytes("1.0.9.0");
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }, null);
+
+                bool? updated = null;
+                var done = new ManualResetEventSlim();
+                new UpdateChecker(null).CheckForUpdates("1.0.10.0", success => { updated = success; done.Set(); }, null);
+                Assert.True(done.Wait(TimeSpan.FromSeconds(15)));
+                Assert.False(updated);
+            }
         }
 
         private static string Request(string url)

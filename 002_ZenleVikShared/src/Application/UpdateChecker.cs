@@ -52,8 +52,10 @@ namespace ZenleVik.Shared.Application
 					// within a callback.
 					this.checkingForUpdates = false;
 
-					// Make sure we have a valid version
-					if (!string.IsNullOrWhiteSpace(response) && response.Contains(@".") && response.CompareTo(currentVersion) > 0)
+					// Make sure we have a valid version, compared part by part, so 1.10 is newer than 1.9
+					Version serverVersion, ourVersion;
+					if (!string.IsNullOrWhiteSpace(response) && response.Contains(@".") && Version.TryParse(response, out serverVersion)
+						&& (!Version.TryParse(currentVersion, out ourVersion) || serverVersion > ourVersion))
 					{
 						Action updatePromptAction = new Action(
 							() =>
