@@ -124,15 +124,16 @@ namespace ZenleVik.Alphabet.ViewModels
             var wordCount = this.wordServices.FetchCount(letter, this.RowSize);
             
             // A fresh collection per letter, so rows from the previous letter are not mixed in.
-            this.Words = new BindableCollection<List<WordViewModel>>();
+            var letterWords = new BindableCollection<List<WordViewModel>>();
+            this.Words = letterWords;
 
             Task.Factory.StartNew(() =>
                 {
                     // Keeps fetching until the row count reaches wordCount; the offset is rows
                     // loaded times RowSize, e.g. 40 rows of 3 start the next page at word 120.
-                    while (this.Words.Count < wordCount)
+                    while (letterWords.Count < wordCount)
                     {
-                        var words = this.wordServices.FetchRange(this.Words.Count * this.RowSize, ROWS_TO_GET * this.RowSize, letter);
+                        var words = this.wordServices.FetchRange(letterWords.Count * this.RowSize, ROWS_TO_GET * this.RowSize, letter);
 
                         var wordViewModels = new List<WordViewModel>();
                         var rows = new List<List<WordViewModel>>();
@@ -153,16 +154,16 @@ namespace ZenleVik.Alphabet.ViewModels
                             rows.Add(wordViewModels);
                         }
 
-                        // Another letter was chosen while this page loaded; the stale rows are
-                        // dropped and the loop ends.
-                        if (this.SelectedLetter != letter)
+                        // A letter (even this one again) was chosen while this page loaded; the
+                        // stale rows are dropped and the loop ends.
+                        if (this.Words != letterWords)
                         {
                             break;
                         }
 
                         foreach (var row in rows)
                         {
-                            this.Words.Add(row);
+                            letterWords.Add(row);
                         }
                     }
                 });
