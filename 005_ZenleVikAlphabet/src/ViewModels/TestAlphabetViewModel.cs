@@ -96,11 +96,11 @@ namespace ZenleVik.Alphabet.ViewModels
 
         /// <summary>
         /// Wrong answers are ignored silently; only a correct pick locks the question and queues
-        /// the next round.
+        /// the next round. Picks while the question is locked are ignored too.
         /// </summary>
         public void LetterSelected(String letter)
 		{
-		    if (IsCorrect(letter))
+		    if (isQuestionEnabled && IsCorrect(letter))
 		    {
                 if (IsFullAlphabet)
                 {
