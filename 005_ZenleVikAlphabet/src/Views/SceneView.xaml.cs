@@ -109,8 +109,11 @@ namespace ZenleVik.Alphabet.Views
     public void Handle(PlayVideoMessage message)
     {
       this.VideoPlayer.Source = new Uri(message.VideoFilename, UriKind.Relative);
-      this.VideoPlayer.MediaEnded += (o, e1) =>
+      RoutedEventHandler mediaEnded = null;
+      mediaEnded = (o, e1) =>
         {
+          // Each handler removes itself, so a video's end runs the reverse animation only once.
+          this.VideoPlayer.MediaEnded -= mediaEnded;
           this.VideoContainer.Visibility = Visibility.Hidden;
           if (this.currentStoryboard != null)
           {
@@ -121,6 +124,7 @@ namespace ZenleVik.Alphabet.Views
             this.currentStoryboard.Seek(this, new TimeSpan(0, 0, 0), TimeSeekOrigin.Duration);
           }
         };
+      this.VideoPlayer.MediaEnded += mediaEnded;
 
       Action action = () =>
       {
