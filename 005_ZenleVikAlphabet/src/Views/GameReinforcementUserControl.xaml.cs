@@ -520,10 +520,14 @@ namespace ZenleVik.Alphabet.Views
             Storyboard pathAnimationStoryboard = new Storyboard();
             pathAnimationStoryboard.Children.Add(animationX);
             pathAnimationStoryboard.Children.Add(animationY);
-            // Each finished flight starts another, so balloons keep moving until they are removed.
+            // Each finished flight starts another, so balloons keep moving until they are removed:
+            // popped (hidden) or cleared from the canvas.
             pathAnimationStoryboard.Completed += (o, e) =>
             {
-                Animate(elementToAnimate);
+                if (elementToAnimate.Visibility == Visibility.Visible && BaseCanvas.Children.Contains(elementToAnimate))
+                {
+                    Animate(elementToAnimate);
+                }
             };
             // Controllable, so the storyboard can be managed on this element after it begins.
             pathAnimationStoryboard.Begin(elementToAnimate, true);
