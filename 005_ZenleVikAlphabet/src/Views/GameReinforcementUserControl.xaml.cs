@@ -141,6 +141,7 @@ namespace ZenleVik.Alphabet.Views
             DelayTimer.Stop();
             // InactivityTimer is created only in StartGame, which Loaded always runs first.
             InactivityTimer.Stop();
+            RemoveShapesDelayTimer.Stop();
             soundPlayer.Stop();
         }
 
@@ -220,6 +221,10 @@ namespace ZenleVik.Alphabet.Views
                     RemoveShape(shapesToRemove[0], playSound);
                     shapesToRemove.RemoveAt(0);
                     RemoveShapesDelayTimer.Start();
+                }
+                else
+                {
+                    ((DispatcherTimer)o).Stop();
                 }
             };
             RemoveShapesDelayTimer.Start();
