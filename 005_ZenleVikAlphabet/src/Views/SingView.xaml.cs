@@ -155,15 +155,20 @@ namespace ZenleVik.Alphabet.Views
 
         /// <summary>
         /// Rejects anything but one letter, such as "Space" or "D1" from a key name. With
-        /// onComplete set, it only scrolls and then calls back. Without it, it also highlights and
-        /// enlarges the letter at once.
+        /// onComplete set, it only scrolls and then calls back (at once when the letter is rejected
+        /// or not found). Without it, it also highlights and enlarges the letter at once.
         /// </summary>
         private void GoToLetter(string letter, Action onComplete = null)
         {
             if (string.IsNullOrWhiteSpace(letter)
                 || !char.IsLetter(letter[0])
                 || letter.Length != 1)
+            {
+                // A rejected letter still calls back, so a paused song resumes.
+                if (onComplete != null)
+                    onComplete();
                 return;
+            }
 
             var element = FindLetterControl(letter);
             if (element != null)
@@ -194,6 +199,10 @@ namespace ZenleVik.Alphabet.Views
                 }
 
                 ScrollToPosition(x, y, scrollComplete);
+            }
+            else if (onComplete != null)
+            {
+                onComplete();
             }
         }
 
