@@ -194,7 +194,7 @@ namespace ZenleVik.Alphabet.Views
 
         /// <summary>
         /// Turns the new letter yellow and resets the previous one to white, so at most one letter
-        /// is highlighted at a time.
+        /// is highlighted at a time; the same letter twice stays yellow.
         /// </summary>
         private void Highlight(FrameworkElement element)
         {
@@ -211,7 +211,7 @@ namespace ZenleVik.Alphabet.Views
             }
 
             textBlock.Foreground = Brushes.Yellow;
-            if (currentLetterTextBlock != null)
+            if (currentLetterTextBlock != null && currentLetterTextBlock != textBlock)
             {
                 currentLetterTextBlock.Foreground = Brushes.White;
             }

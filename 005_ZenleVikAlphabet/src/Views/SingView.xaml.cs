@@ -251,7 +251,7 @@ namespace ZenleVik.Alphabet.Views
 
         /// <summary>
         /// Turns the new letter yellow and the previous one white. The same letter twice stays
-        /// yellow because the new brush is set before the old one is reset.
+        /// yellow because the previous one is only reset when it is another letter.
         /// </summary>
         private void Highlight(FrameworkElement element)
         {
@@ -267,7 +267,7 @@ namespace ZenleVik.Alphabet.Views
 
             tb.Foreground = Brushes.Yellow;
 
-            if (currentLetterTextBlock != null)
+            if (currentLetterTextBlock != null && currentLetterTextBlock != tb)
             {
                 currentLetterTextBlock.Foreground = Brushes.White;
             }
