@@ -287,9 +287,15 @@ namespace ZenleVik.Shared.Sound
         {
             this.PlaybackDevice = new WaveOutEvent();
             // PlaybackStopped fires both on natural end and on a Stop from the length timer. Both
-            // paths clean up and then call the callback once.
+            // paths clean up and then call the callback once. A device already stopped or replaced
+            // raises it late; that is ignored so it does not end the sound now playing.
             this.PlaybackDevice.PlaybackStopped += (o, e) =>
              {
+                 if (o != this.playbackDevice)
+                 {
+                     return;
+                 }
+
                  this.StopPlayingCurrentSound();
                  if (callback != null)
                  {
