@@ -112,9 +112,11 @@ namespace ZenleVik.Shared.Sound
         /// <param name="callback">the callback to be called when finished playing</param>
         public void PlaySoundFromStream(WaveStream waveStream, double startTime, double endTime, Action callback)
         {
+            this.StopPlayingCurrentSound();
+
             this.soundToPlay = waveStream;
             // The limit is the section length. For example, start 2 and end 5 give 3 seconds. The
-            // value stays on this player for later sounds until it is set again.
+            // value holds for this sound only; stopping it clears the limit.
             this.MaxTimeToPlaySound = endTime - startTime;
             PlaySoundFromStream(callback, startTime);
         }
@@ -176,6 +178,7 @@ namespace ZenleVik.Shared.Sound
              Action callAction = () =>
             {
                 this.StopPreviousMaxlengthTimer();
+                this.MaxTimeToPlaySound = 0;
                 if (this.playbackDevice != null)
                 {
                     this.playbackDevice.Stop();
