@@ -30,15 +30,20 @@ namespace ZenleVik.Shared.Sound
 
             // Each call makes a new synthesizer; the field only holds the latest one, so an
             // earlier one still speaking is not stopped.
-            speechSynthesizer = new SpeechSynthesizer();
+            SpeechSynthesizer synthesizer = speechSynthesizer = new SpeechSynthesizer();
             // Rate runs from -10 to 10; -5 speaks noticeably slower than normal for spelling
             // words.
             speechSynthesizer.Rate = -5;
 
+            // Each completion disposes its own synthesizer, and clears the field only if no
+            // later call has replaced it.
             speechSynthesizer.SpeakCompleted += (o, e) =>
             {
-                speechSynthesizer.Dispose();
-                speechSynthesizer = null;
+                synthesizer.Dispose();
+                if (speechSynthesizer == synthesizer)
+                {
+                    speechSynthesizer = null;
+                }
                 Callback(callback);
             };
 
