@@ -6,6 +6,7 @@ namespace ZenleVik.Shared.Sound
     using System.Media;
     using System.Threading;
     using System.Windows.Media;
+    using System.Windows.Threading;
     using NAudio.Utils;
     using NAudio.Wave;
 
@@ -121,8 +122,8 @@ namespace ZenleVik.Shared.Sound
             worker.DoWork += (o, e) =>
                 {
                     // This waits until one of the open, buffering or failed events has set the
-                    // flag.
-                    while (!opened)
+                    // flag. The volatile read sees the flag set by the other thread.
+                    while (!Volatile.Read(ref opened))
                     {
                     }
                 };
@@ -130,6 +131,9 @@ namespace ZenleVik.Shared.Sound
             worker.RunWorkerAsync();    
             while (worker.IsBusy)
             {
+                // The player's events and the worker's completion come through this thread's
+                // dispatcher, so it is let run while this waits.
+                Dispatcher.CurrentDispatcher.Invoke(DispatcherPriority.Background, new Action(() => { }));
                 Thread.Sleep(100);
             }
             
