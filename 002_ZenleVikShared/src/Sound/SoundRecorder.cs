@@ -249,13 +249,14 @@ namespace ZenleVik.Shared.Sound
         /// <param name="filePath">the filepath to save the wav file to</param>
         public void SaveCurrentRecording(string filePath)
         {
-            // The file is always written as 44000 Hz mono, whatever format was captured.
-            using (WaveFileWriter waveFileWriter = new WaveFileWriter(filePath, new WaveFormat(44000, 1)))
+            // The file is written in the captured format, read from the recording's own header.
+            using (WaveFileReader reader = new WaveFileReader(new IgnoreDisposeStream(this.GetRecordedWaveFile())))
+            using (WaveFileWriter waveFileWriter = new WaveFileWriter(filePath, reader.WaveFormat))
             {
-                byte[] buffer = this.recordedStream.ToArray();
-                // The first startingBuffer bytes, 0.15 s of capture, are skipped to drop the
-                // opening bang.
-                waveFileWriter.Write(buffer, this.startingBuffer, buffer.Length - this.startingBuffer);
+                // The first startingBuffer bytes of audio, 0.15 s of capture, are skipped to drop the
+                // opening bang. The reader keeps the position on a whole frame and within the data.
+                reader.Position = this.startingBuffer;
+                reader.CopyTo(waveFileWriter, reader.WaveFormat.AverageBytesPerSecond);
                 waveFileWriter.Flush();
                 waveFileWriter.Close();
             }
