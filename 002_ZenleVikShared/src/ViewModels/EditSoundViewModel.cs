@@ -223,6 +223,8 @@ namespace ZenleVik.Shared.ViewModels
             NotifyOfPropertyChange(() => TotalLengthOfSound);
             NotifyOfPropertyChange(() => MinValues);
             NotifyOfPropertyChange(() => MaxValues);
+            NotifyOfPropertyChange(() => CanUndo);
+            NotifyOfPropertyChange(() => CanRedo);
         }
 
         /// <summary>
