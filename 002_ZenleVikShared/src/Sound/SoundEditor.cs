@@ -176,12 +176,11 @@ namespace ZenleVik.Shared.Sound
                         using (WaveFileWriter writer = new WaveFileWriter(outputStream, reader.WaveFormat))
                         {
                             // Worked example: 44100 Hz, 16-bit mono is 88200 bytes a second, which
-                            // gives 88 bytes per millisecond because integer division drops the
-                            // remainder.
-                            int bytesPerMillisecond = reader.WaveFormat.AverageBytesPerSecond / 1000;
+                            // gives 88.2 bytes per millisecond.
+                            double bytesPerMillisecond = reader.WaveFormat.AverageBytesPerSecond / 1000.0;
 
-                            // Milliseconds are truncated to whole numbers before multiplying.
-                            int startPos = (int)cutFromStart.TotalMilliseconds * bytesPerMillisecond;
+                            // The byte position is truncated to a whole number after multiplying.
+                            int startPos = (int)(cutFromStart.TotalMilliseconds * bytesPerMillisecond);
                             // The position is rounded down to a whole block so that a cut never
                             // splits a sample frame. For example, 1001 with BlockAlign 4 becomes
                             // 1000.
@@ -198,7 +197,7 @@ namespace ZenleVik.Shared.Sound
                             {
                                 // cutFromEnd is a position measured from the start, not an amount
                                 // taken off the end.
-                                endPos = (int)cutFromEnd.TotalMilliseconds * bytesPerMillisecond;
+                                endPos = (int)(cutFromEnd.TotalMilliseconds * bytesPerMillisecond);
                                 endPos = endPos - (endPos % reader.WaveFormat.BlockAlign);
 
                                 if (endPos > sourceBytesLength)
