@@ -6,7 +6,7 @@ using ZenleVik.Shared.Application;
 
 namespace ZenleVik.Tests
 {
-    public class IOServiceTests
+    public class DataFolderTests
     {
         [Fact]
         public void TextFilesAreWrittenInNewFoldersNamedAndDeletedOnlyInsideTheDataFolder()
@@ -34,6 +34,20 @@ namespace ZenleVik.Tests
             {
                 File.Delete(outside);
                 Directory.Delete(io.GetFileDirectoryPath(folder), true);
+            }
+        }
+
+        [Fact]
+        public void AnUnhandledErrorIsWrittenToTheLog()
+        {
+            string log = IOService.GetBasePath() + "\\Application.log";
+            File.Delete(log);
+            LoggingService.Initialise();
+            LoggingService.LogError("An unhandled exception has occurred", new InvalidOperationException("disk full"));
+
+            using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                Assert.Contains("disk full", reader.ReadToEnd());
             }
         }
     }
