@@ -16,18 +16,8 @@ namespace ZenleVik.Tests
         {
             int port = FreePort();
             string url = "http://127.0.0.1:" + port + "/version.txt";
-            using (var listener = new HttpListener())
+            using (Serve("http://127.0.0.1:" + port + "/", "1.0.8.0"))
             {
-                listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-                listener.Start();
-                listener.BeginGetContext(result =>
-                {
-                    var context = listener.EndGetContext(result);
-                    var body = Encoding.ASCII.GetBytes("1.0.8.0");
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
-                }, null);
-
                 Assert.Equal("1.0.8.0", Request(url));
             }
 
@@ -38,24 +28,32 @@ namespace ZenleVik.Tests
         public void AnOlderVersionWithATwoDigitPartOffersNoUpdate()
         {
             string url = ConfigurationManager.AppSettings["VersionUrl"];
-            using (var listener = new HttpListener())
+            using (Serve(url.Substring(0, url.LastIndexOf('/') + 1), "1.0.9.0"))
             {
-                listener.Prefixes.Add(url.Substring(0, url.LastIndexOf('/') + 1));
-                listener.Start();
-                listener.BeginGetContext(result =>
-                {
-                    var context = listener.EndGetContext(result);
-                    var body = Encoding.ASCII.GetBytes("1.0.9.0");
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
-                }, null);
-
                 bool? updated = null;
                 var done = new ManualResetEventSlim();
                 new UpdateChecker(null).CheckForUpdates("1.0.10.0", success => { updated = success; done.Set(); }, null);
                 Assert.True(done.Wait(TimeSpan.FromSeconds(15)));
                 Assert.False(updated);
             }
+        }
+
+        /// <summary>
+        /// Answers one request under the prefix with the version text.
+        /// </summary>
+        private static HttpListener Serve(string prefix, string version)
+        {
+            var listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            listener.BeginGetContext(result =>
+            {
+                var context = listener.EndGetContext(result);
+                var body = Encoding.ASCII.GetBytes(version);
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            }, null);
+            return listener;
         }
 
         private static string Request(string url)
