@@ -234,9 +234,9 @@ namespace ZenleVik.Alphabet.Data
 
         public void ToggleWordSelection(int wordId, bool selection)
         {
-            string insertStatement =  @"UPDATE WORD SET IsSelectedForUse=? WHERE WordId=?";
+            string updateStatement =  @"UPDATE WORD SET IsSelectedForUse=? WHERE WordId=?";
 
-            GetOpenConnection().Execute(insertStatement, selection, wordId);
+            GetOpenConnection().Execute(updateStatement, selection, wordId);
         }
 
         public void Insert(Word objectToInsert)
@@ -294,11 +294,11 @@ namespace ZenleVik.Alphabet.Data
 
         public void Delete(Word objectToDelete)
         {
-            string updateStatement = @"DELETE FROM [Word] WHERE [WordId] = ?";
+            string deleteStatement = @"DELETE FROM [Word] WHERE [WordId] = ?";
 
             // Only the Word row is removed; the image and sound rows it points to stay in the
             // database.
-            GetOpenConnection().Execute(updateStatement, objectToDelete.WordId);
+            GetOpenConnection().Execute(deleteStatement, objectToDelete.WordId);
         }
 
 
