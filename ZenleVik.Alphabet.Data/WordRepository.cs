@@ -112,9 +112,7 @@ namespace ZenleVik.Alphabet.Data
             var wordQueryData = GetOpenConnection().Query<WordQueryData>(
                 QueryWithData + " WHERE Text LIKE ?", text + "%");
             
-            var words = this.ConvertToWord(wordQueryData);
-
-            return words;
+            return this.ConvertToWord(wordQueryData);
         }
 
         public IEnumerable<Word> GetWordsFromExactText(string text)
@@ -124,9 +122,7 @@ namespace ZenleVik.Alphabet.Data
             var wordQueryData = GetOpenConnection().Query<WordQueryData>(
                 QueryWithData + " WHERE Text=? COLLATE NOCASE", text);
 
-            var words = this.ConvertToWord(wordQueryData);
-
-            return words;
+            return this.ConvertToWord(wordQueryData);
         }
 
 
@@ -137,9 +133,7 @@ namespace ZenleVik.Alphabet.Data
             var wordQueryData = GetOpenConnection().Query<WordQueryData>(
                                     QueryWithData + " ORDER BY Upper(Text)");
 
-            var words = this.ConvertToWord(wordQueryData);
-
-            return words;
+            return this.ConvertToWord(wordQueryData);
         }
 
         public IEnumerable<Word> GetAllWordsWithoutData()
@@ -147,9 +141,7 @@ namespace ZenleVik.Alphabet.Data
             var wordQueryData = GetOpenConnection().Query<WordQueryData>(
                                     QueryWithoutData + " ORDER BY Upper(Text)");
 
-            var words = this.ConvertToWord(wordQueryData);
-
-            return words;
+            return this.ConvertToWord(wordQueryData);
         }
 
         public IEnumerable<Word> GetWordsFromTextWithData(string text)
@@ -157,9 +149,7 @@ namespace ZenleVik.Alphabet.Data
             var wordQueryData = GetOpenConnection().Query<WordQueryData>(
                                     QueryWithData + " WHERE Text LIKE ?", text + "%");
 
-            var words = this.ConvertToWord(wordQueryData);
-
-            return words;
+            return this.ConvertToWord(wordQueryData);
         }
 
         public Word GetWordFromText(string text)
@@ -176,9 +166,7 @@ namespace ZenleVik.Alphabet.Data
         
         public int GetWordCount()
         {
-            int result = GetOpenConnection().ExecuteScalar<int>(@"SELECT COUNT(*) FROM WORD");
-
-            return result;
+            return GetOpenConnection().ExecuteScalar<int>(@"SELECT COUNT(*) FROM WORD");
         }
 
         public int GetWordCount(string filter)
@@ -192,9 +180,7 @@ namespace ZenleVik.Alphabet.Data
 
             // The pattern is bound by position even though it is written as @Text; passing "b"
             // counts words starting with "b" or "B".
-            int result = GetOpenConnection().ExecuteScalar<int>(@"SELECT COUNT(*) FROM WORD WHERE TEXT LIKE @Text", filter + "%");
-            
-            return result;
+            return GetOpenConnection().ExecuteScalar<int>(@"SELECT COUNT(*) FROM WORD WHERE TEXT LIKE @Text", filter + "%");
         }
         
         public IList<Word> GetWordsWithDataRange(int startIndex, int count)
@@ -313,7 +299,7 @@ namespace ZenleVik.Alphabet.Data
                 return null;
             }
 
-            var result = queryData.Select(x =>
+            return queryData.Select(x =>
                 new Word
                 {
                     WordId = x.WordId,
@@ -338,8 +324,6 @@ namespace ZenleVik.Alphabet.Data
                         SoundData = x.SoundData
                     }
                 });
-
-            return result;
         }
 
     }
