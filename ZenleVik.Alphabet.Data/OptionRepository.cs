@@ -11,9 +11,7 @@ namespace ZenleVik.Alphabet.Data
             // returned wins.
             var query = "SELECT * FROM [OPTION] WHERE [key]=?";
 
-            var option = this.GetOpenConnection().Query<Option>(query, key).FirstOrDefault();
-
-            return option;
+            return this.GetOpenConnection().Query<Option>(query, key).FirstOrDefault();
         }
 
         public void Insert(Option objectToInsert)
