@@ -16,9 +16,7 @@ namespace ZenleVik.Alphabet.Data
         {
             var db = GetOpenConnection();
 
-            var videos = db.Query<Video>(this.query + " WHERE c.Text = ?", wordText);
-
-            return videos;
+            return db.Query<Video>(this.query + " WHERE c.Text = ?", wordText);
         }
 
         public IEnumerable<Video> GetByStartOfWord(string startOfWord)
@@ -27,9 +25,7 @@ namespace ZenleVik.Alphabet.Data
 
             // Callers pass only the prefix; a % or _ inside it still acts as a wildcard, and LIKE
             // ignores ASCII case.
-            var videos = db.Query<Video>(this.query + " WHERE c.Text like ?", startOfWord + "%");
-
-            return videos;
+            return db.Query<Video>(this.query + " WHERE c.Text like ?", startOfWord + "%");
         }
 
         public IEnumerable<Video> GetAll()
