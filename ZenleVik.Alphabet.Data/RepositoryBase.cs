@@ -55,10 +55,10 @@ namespace ZenleVik.Alphabet.Data
 
         protected byte[] AddFiller(byte[] array)
         {
-            byte[] b = new byte[5];
-            random.NextBytes(b);
+            byte[] filler = new byte[5];
+            random.NextBytes(filler);
             // This prepends five bytes, so a 100-byte array is stored as 105 bytes.
-            return b.Concat(array).ToArray();
+            return filler.Concat(array).ToArray();
         }
     }
 }
