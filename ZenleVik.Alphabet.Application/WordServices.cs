@@ -94,8 +94,7 @@ namespace ZenleVik.Alphabet.Application
         /// </summary>
         public int FetchCount(string filter, int rowSize)
         {
-            int size = (int)Math.Ceiling((double)this.wordRepository.GetWordCount(filter) / rowSize);
-            return size;
+            return (int)Math.Ceiling((double)this.wordRepository.GetWordCount(filter) / rowSize);
         }
 
         /// <summary>
