@@ -131,10 +131,10 @@ namespace ZenleVik.Shared.Application
 				// Read the response into a stream
 				Stream responseStream = myRequestState.Response.GetResponseStream();
 				myRequestState.StreamResponse = responseStream;
-				byte[] read = new byte[1024];
+				byte[] read = new byte[BUFFER_SIZE];
 				// Only one Read call is made, so only a short reply such as a version string is
 				// read in full.
-				int bytesRead = responseStream.Read(read, 0, 1024);
+				int bytesRead = responseStream.Read(read, 0, BUFFER_SIZE);
 
 				string response = Encoding.ASCII.GetString(read, 0, bytesRead);
 
