@@ -82,7 +82,7 @@ namespace ZenleVik.Shared.Framework
         protected void Navigate<T>(bool requireReturnToPreviousView = false) where T : BaseViewModel
         {
             // Resolves T through ViewModelFactory without a pre-initialisation callback.
-            EventAggregator.Publish(new NavigateMessage((BaseViewModel)ViewModelFactory.GetViewModel<T>(), requireReturnToPreviousView));
+            EventAggregator.Publish(new NavigateMessage(ViewModelFactory.GetViewModel<T>(), requireReturnToPreviousView));
 		}
 
         protected override void OnDeactivate(bool close)
