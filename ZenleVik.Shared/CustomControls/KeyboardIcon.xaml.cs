@@ -81,8 +81,8 @@ namespace ZenleVik.Shared.CustomControls
         private bool IsWindows8OrNewer()
         {
             // Version 6.2.9200 or higher counts as Windows 8 or newer.
-            Version x = new Version(6, 2, 9200, 0);
-            return Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version >= x;
+            Version windows8Version = new Version(6, 2, 9200, 0);
+            return Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version >= windows8Version;
         }
 
         public string AssociatedControlName
