@@ -29,12 +29,12 @@ namespace ZenleVik.UI.Converters
                 return null;
             }
 
-            BitmapImage b = new BitmapImage();
-            b.BeginInit();
-            b.CacheOption = BitmapCacheOption.OnLoad;
-            b.UriSource = new Uri(uri);
-            b.EndInit();
-            return b;
+            BitmapImage bitmapImage = new BitmapImage();
+            bitmapImage.BeginInit();
+            bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+            bitmapImage.UriSource = new Uri(uri);
+            bitmapImage.EndInit();
+            return bitmapImage;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
