@@ -26,11 +26,11 @@ namespace ZenleVik.Shared.Classes
         {
             this.MainWindow.Activate();
 
-            var window = MainWindow.OwnedWindows;
-            if (window.Count > 0)
+            var ownedWindows = MainWindow.OwnedWindows;
+            if (ownedWindows.Count > 0)
             {
-                window[0].Activate();
-                window[0].WindowState = WindowState.Normal;
+                ownedWindows[0].Activate();
+                ownedWindows[0].WindowState = WindowState.Normal;
             }
 
             this.MainWindow.WindowState = WindowState.Maximized;
