@@ -68,7 +68,7 @@ namespace ZenleVik.Shared.Classes.Microsoft.Shell
             {
                 // The array comes from a single allocation and must be released with LocalFree,
                 // even after a failed conversion.
-                IntPtr p = _LocalFree(argv);
+                _LocalFree(argv);
             }
         }
 
