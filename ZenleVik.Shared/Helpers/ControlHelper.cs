@@ -80,8 +80,7 @@ namespace ZenleVik.Shared.Helpers
             var itemsPresenter = GetVisualChild<ItemsPresenter>(itemsControl);
             // Assumes the ItemsPresenter exists and has a child; before the template is applied it
             // is null and GetChild throws.
-            var itemsPanel = VisualTreeHelper.GetChild(itemsPresenter, 0) as Panel;
-            return itemsPanel;
+            return VisualTreeHelper.GetChild(itemsPresenter, 0) as Panel;
         }
     }
 }
