@@ -21,9 +21,9 @@ namespace ZenleVik.Shared.Helpers
             for (int i = 0; i < childrenCount; i++)
             {
                 var child = VisualTreeHelper.GetChild(parent, i);
-                T childType = child as T;
+                T typedChild = child as T;
                 // Children not of type T are still searched, since a match may sit deeper.
-                if (childType == null)
+                if (typedChild == null)
                 {
                     foundChild = FindChild<T>(child, childName);
                     if (foundChild != null)
