@@ -85,10 +85,10 @@ namespace ZenleVik.Shared.Framework
         /// </summary>
         public void DisplayWarningMessage(string title, string message, double? width=null, double? height=null, Action onComplete = null)
         {
-            WarningDialogViewModel confirmationDialogViewModel = IoC.GetInstance<WarningDialogViewModel>();
-            confirmationDialogViewModel.Title = title;
-            confirmationDialogViewModel.Message = message;
-            bool? dialogResult = windowManager.ShowDialog(confirmationDialogViewModel);
+            WarningDialogViewModel warningDialogViewModel = IoC.GetInstance<WarningDialogViewModel>();
+            warningDialogViewModel.Title = title;
+            warningDialogViewModel.Message = message;
+            bool? dialogResult = windowManager.ShowDialog(warningDialogViewModel);
 
             if (onComplete != null)
             {
@@ -98,10 +98,10 @@ namespace ZenleVik.Shared.Framework
 
         public void DisplayInformationMessage(string title, string message, double? width = null, double? height = null, Action onComplete = null)
         {
-            InformationDialogViewModel confirmationDialogViewModel = IoC.GetInstance<InformationDialogViewModel>();
-            confirmationDialogViewModel.Title = title;
-            confirmationDialogViewModel.Message = message;
-            bool? dialogResult = windowManager.ShowDialog(confirmationDialogViewModel);
+            InformationDialogViewModel informationDialogViewModel = IoC.GetInstance<InformationDialogViewModel>();
+            informationDialogViewModel.Title = title;
+            informationDialogViewModel.Message = message;
+            bool? dialogResult = windowManager.ShowDialog(informationDialogViewModel);
 
             if (onComplete != null)
             {
