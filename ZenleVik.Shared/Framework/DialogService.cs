@@ -88,7 +88,7 @@ namespace ZenleVik.Shared.Framework
             WarningDialogViewModel warningDialogViewModel = IoC.GetInstance<WarningDialogViewModel>();
             warningDialogViewModel.Title = title;
             warningDialogViewModel.Message = message;
-            bool? dialogResult = windowManager.ShowDialog(warningDialogViewModel);
+            windowManager.ShowDialog(warningDialogViewModel);
 
             if (onComplete != null)
             {
@@ -101,7 +101,7 @@ namespace ZenleVik.Shared.Framework
             InformationDialogViewModel informationDialogViewModel = IoC.GetInstance<InformationDialogViewModel>();
             informationDialogViewModel.Title = title;
             informationDialogViewModel.Message = message;
-            bool? dialogResult = windowManager.ShowDialog(informationDialogViewModel);
+            windowManager.ShowDialog(informationDialogViewModel);
 
             if (onComplete != null)
             {
@@ -115,7 +115,7 @@ namespace ZenleVik.Shared.Framework
         /// </summary>
         public void OpenFullscreenDialog(BaseViewModel vm, double viewWidth=0, double viewHeight=0, Action<BaseViewModel> onComplete = null)
         {
-            var dialogResult = windowManager.ShowDialog(vm);
+            windowManager.ShowDialog(vm);
             if (onComplete != null)
             {
                 onComplete(vm);
