@@ -269,9 +269,7 @@ namespace ZenleVik.Shared.Application
 			}
 
 			// Get the file from the file path
-			byte[] fileBytes = File.ReadAllBytes(path);
-
-			return fileBytes;
+			return File.ReadAllBytes(path);
 		}
 
 
@@ -292,9 +290,7 @@ namespace ZenleVik.Shared.Application
 			}
 
 			// Get the file from the file path
-			byte[] fileBytes = File.ReadAllBytes(filename);
-
-			return fileBytes;
+			return File.ReadAllBytes(filename);
 		}
 
 		/// <summary>
