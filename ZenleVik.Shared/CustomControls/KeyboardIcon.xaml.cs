@@ -29,11 +29,11 @@ namespace ZenleVik.Shared.CustomControls
                 // Files folders with each file name.
                 string[] optionalLocations = { Environment.GetEnvironmentVariable("ProgramW6432") + keyboardFileLocation, Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + keyboardFileLocation, Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + keyboardFileLocationx86, Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + keyboardFileLocationx86, Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + keyboardFileLocation };
             
-                foreach (string sharedFolder in optionalLocations)
+                foreach (string optionalLocation in optionalLocations)
                 {
                     // The last path tried is kept even when none exists, but the click handler
                     // checks keyboardFound first.
-                    keyboardLocation = sharedFolder;
+                    keyboardLocation = optionalLocation;
                     keyboardFound = File.Exists(keyboardLocation);
 
                     if (keyboardFound)
