@@ -299,15 +299,15 @@ namespace ZenleVik.Shared.Sound
         private void CreateCaptureStream(WaveFormat captureFormat)
         {
             // we default to capturing 10 seconds
-            int captureMinutes = this.CaptureSeconds == 0 ? 10 : this.CaptureSeconds;
+            int captureSeconds = this.CaptureSeconds == 0 ? 10 : this.CaptureSeconds;
             
             // calculations to reduce the start bang
             this.averageBytesPerSecond = captureFormat.AverageBytesPerSecond;
             // Worked example: 44100 Hz, 16-bit mono is 88200 bytes a second, so 13230 bytes are
             // skipped.
             this.startingBuffer = (int)(0.15 * this.averageBytesPerSecond);
-            // captureMinutes holds seconds. For example, 10 × 88200 gives 882000 bytes.
-            int bytesPerMinute = captureMinutes * captureFormat.AverageBytesPerSecond;
+            // For example, 10 seconds × 88200 gives 882000 bytes.
+            int bytesPerMinute = captureSeconds * captureFormat.AverageBytesPerSecond;
 
             // create the stream
             this.maxCaptureBytes = this.CaptureSeconds == 0 ? 0 : bytesPerMinute;
