@@ -307,11 +307,11 @@ namespace ZenleVik.Shared.Sound
             // skipped.
             this.startingBuffer = (int)(0.15 * this.averageBytesPerSecond);
             // For example, 10 seconds × 88200 gives 882000 bytes.
-            int bytesPerMinute = captureSeconds * captureFormat.AverageBytesPerSecond;
+            int captureBytes = captureSeconds * captureFormat.AverageBytesPerSecond;
 
             // create the stream
-            this.maxCaptureBytes = this.CaptureSeconds == 0 ? 0 : bytesPerMinute;
-            this.recordedStream = new MemoryStream(bytesPerMinute + 50);
+            this.maxCaptureBytes = this.CaptureSeconds == 0 ? 0 : captureBytes;
+            this.recordedStream = new MemoryStream(captureBytes + 50);
             // IgnoreDisposeStream lets the writer be closed while recordedStream stays readable.
             this.writer = new WaveFileWriter(new IgnoreDisposeStream(this.recordedStream), captureFormat);
         }
