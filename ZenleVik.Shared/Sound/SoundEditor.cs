@@ -115,8 +115,7 @@ namespace ZenleVik.Shared.Sound
                                     // wraps it to short.MaxValue, which is a valid peak.
                                     if (sampleVal == short.MinValue)
                                     {
-                                        short temp = sampleVal;
-                                        sampleVal = (short)(temp - 1);
+                                        sampleVal = (short)(sampleVal - 1);
                                     }
 
                                     peak = Math.Max(peak, Math.Abs(sampleVal));
