@@ -313,8 +313,7 @@ namespace ZenleVik.Shared.Sound
                 this.maxlengthTimer = new DispatcherTimer();
                 this.maxlengthTimer.Interval = TimeSpan.FromSeconds(this.MaxTimeToPlaySound);
 
-                System.EventHandler handler = null;
-                handler = delegate
+                System.EventHandler handler = delegate
                 {
                     // Stopping the device raises PlaybackStopped, and that handler does the
                     // cleanup and calls the callback.
