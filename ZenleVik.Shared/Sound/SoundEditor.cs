@@ -425,8 +425,8 @@ namespace ZenleVik.Shared.Sound
                 if (reader != null)
                 {
                     int bytes = 0;
-                    var frame = 1;
-                    while (frame != 0)
+                    var samplesRead = 1;
+                    while (samplesRead != 0)
                     {
                         // SampleChannel converts the data to floats. Each read of sampleCount
                         // samples becomes one min and max point. For example, 2 s at 44100 Hz mono
@@ -435,7 +435,7 @@ namespace ZenleVik.Shared.Sound
                         var samples = new float[sampleCount];
 
                         // The last read returns 0 and still adds one point before the loop ends.
-                        frame = sampleChannel.Read(samples, 0, sampleCount);
+                        samplesRead = sampleChannel.Read(samples, 0, sampleCount);
 
                         bytes += sampleCount;
 
