@@ -55,7 +55,7 @@ namespace ZenleVik.Alphabet.ViewModels
 
         public void LearnAlphabet(string keyboard)
         {
-            var vm = ViewModelFactory.GetViewModel<LearnAlphabetViewModel>(null);
+            var vm = ViewModelFactory.GetViewModel<LearnAlphabetViewModel>();
             // Only the exact argument "keyboard", in any case, turns the keyboard on.
             vm.ShowKeyboard = keyboard.Equals("keyboard", StringComparison.InvariantCultureIgnoreCase);
             Navigate(vm);
@@ -186,12 +186,12 @@ namespace ZenleVik.Alphabet.ViewModels
             {
                 // The view's Dispatcher is passed so the callback runs on the UI thread; the date
                 // is saved only on success.
-                IoC.GetInstance<UpdateChecker>(null).CheckForUpdates(alphabetApplication.VersionNumber, success =>
+                IoC.GetInstance<UpdateChecker>().CheckForUpdates(alphabetApplication.VersionNumber, success =>
                     {
                         currentlyCheckingForUpdates = false;
                         if (success)
                             generalOptions.DateOfLastUpdateCheck = DateTime.Now;
-                    }, ((FrameworkElement)GetView(null)).Dispatcher);
+                    }, ((FrameworkElement)GetView()).Dispatcher);
                 currentlyCheckingForUpdates = true;
             }
         }
