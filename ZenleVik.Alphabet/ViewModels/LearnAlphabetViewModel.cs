@@ -22,7 +22,7 @@ namespace ZenleVik.Alphabet.ViewModels
         private readonly WordServices wordService;
         private readonly GeneralOptions generalOptions;
         private bool showKeyboard = true;
-        private readonly KeyboardViewModel keyboardViewModel = ViewModelFactory.GetViewModel<KeyboardViewModel>(null);
+        private readonly KeyboardViewModel keyboardViewModel = ViewModelFactory.GetViewModel<KeyboardViewModel>();
         private readonly SelectedLetterOption lettersToHide;
 
         public LearnAlphabetViewModel(WordServices wordService, GeneralOptions generalOptions)
