@@ -25,7 +25,7 @@ namespace ZenleVik.Alphabet.ViewModels
         public String ALPHABET = TextResourceService.GetResourceString("AlphabetString");
 
 		private readonly GeneralOptions generalOptions;
-    	private readonly KeyboardViewModel keyboardViewModel = ViewModelFactory.GetViewModel<KeyboardViewModel>(null);
+    	private readonly KeyboardViewModel keyboardViewModel = ViewModelFactory.GetViewModel<KeyboardViewModel>();
     	private String letterToMatch = null;
     	private ObservableCollection<CheckLetterViewModel> letters;
         private bool isQuestionEnabled = true;
