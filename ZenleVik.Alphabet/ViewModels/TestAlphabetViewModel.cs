@@ -129,14 +129,14 @@ namespace ZenleVik.Alphabet.ViewModels
 		/// </summary>
 		private bool IsCorrect(String letter)
 		{
-		    var selectedLetter = letterToMatch.ToUpper();
+		    var letterToMatchUpper = letterToMatch.ToUpper();
 		    var letterClicked = letter.ToUpper();
 		    // && binds tighter than ||, so this reads as exact match, or both in {K,C}, or both in
 		    // {X,Z}.
 		    return letter.Equals(letterToMatch, StringComparison.CurrentCultureIgnoreCase)
-                || (selectedLetter == "K" || selectedLetter == "C")
+                || (letterToMatchUpper == "K" || letterToMatchUpper == "C")
                 && (letterClicked == "K" || letterClicked == "C")
-                || (selectedLetter == "X" || selectedLetter == "Z")
+                || (letterToMatchUpper == "X" || letterToMatchUpper == "Z")
                 && (letterClicked == "X" || letterClicked == "Z");
 		}
 
