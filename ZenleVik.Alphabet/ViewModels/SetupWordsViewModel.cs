@@ -149,7 +149,7 @@ namespace ZenleVik.Alphabet.ViewModels
 
                         // A final partly filled row is still added, so leftover words at the end
                         // of a page are shown.
-                        if (wordViewModels.Count != 3 && wordViewModels.Count > 0)
+                        if (wordViewModels.Count != this.RowSize && wordViewModels.Count > 0)
                         {
                             rows.Add(wordViewModels);
                         }
