@@ -334,12 +334,11 @@ namespace ZenleVik.Alphabet.ViewModels
             var alphabet = TextResourceService.GetResourceString("AlphabetString");
             for (var i = 0; i < alphabet.Length; i++)
             {
-                var letter = alphabet[i];
-                var letterStr = letter.ToString();
+                var letter = alphabet[i].ToString();
                 this.LettersToHideOptionList.Add(new LettersToHideOptions()
                     {
-                        Letter = letterStr, 
-                        IsSelected = this.lettersToHide.ContainsLetter(letterStr)
+                        Letter = letter, 
+                        IsSelected = this.lettersToHide.ContainsLetter(letter)
                     });
             }
 
