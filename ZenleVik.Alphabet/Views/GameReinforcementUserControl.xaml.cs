@@ -486,7 +486,7 @@ namespace ZenleVik.Alphabet.Views
         {
             // Each flight lasts a whole number of seconds from 2 to BalloonSpeed + 1; the default
             // of 6 gives 2 to 7.
-            int duration = randomDuration.Next(((int)BalloonSpeed)) + 2;
+            int duration = randomDuration.Next(BalloonSpeed) + 2;
             DoubleAnimationUsingPath animationX = new DoubleAnimationUsingPath();
             animationX.Duration = new Duration(new TimeSpan(0, 0, duration));
             animationX.Source = PathAnimationSource.X;
@@ -496,8 +496,8 @@ namespace ZenleVik.Alphabet.Views
 
             PathGeometry Curve = new PathGeometry();
             PathFigure pthFigure = new PathFigure();
-            int leftIndex = (int)((double)Canvas.GetLeft(elementToAnimate));
-            int topIndex = (int)((double)Canvas.GetTop(elementToAnimate));
+            int leftIndex = (int)Canvas.GetLeft(elementToAnimate);
+            int topIndex = (int)Canvas.GetTop(elementToAnimate);
 
             pthFigure.StartPoint = new Point(leftIndex, topIndex);
             pthFigure.IsClosed = false;
