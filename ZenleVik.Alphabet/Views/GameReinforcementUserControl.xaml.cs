@@ -496,10 +496,10 @@ namespace ZenleVik.Alphabet.Views
 
             PathGeometry Curve = new PathGeometry();
             PathFigure pthFigure = new PathFigure();
-            int leftIndex = (int)Canvas.GetLeft(elementToAnimate);
-            int topIndex = (int)Canvas.GetTop(elementToAnimate);
+            int left = (int)Canvas.GetLeft(elementToAnimate);
+            int top = (int)Canvas.GetTop(elementToAnimate);
 
-            pthFigure.StartPoint = new Point(leftIndex, topIndex);
+            pthFigure.StartPoint = new Point(left, top);
             pthFigure.IsClosed = false;
 
             var line = new LineSegment();
