@@ -234,9 +234,9 @@ namespace ZenleVik.Alphabet.Views
         {
             // The animation runs on the Grid inside the balloon, so its parent is the balloon
             // control itself.
-            var grid = VisualTreeHelper.GetParent(currentAnimationContainer) as FrameworkElement;
+            var balloon = VisualTreeHelper.GetParent(currentAnimationContainer) as FrameworkElement;
 
-            RemoveShape(grid);
+            RemoveShape(balloon);
         }
 
         /// <summary>
@@ -422,11 +422,11 @@ namespace ZenleVik.Alphabet.Views
             if (soundPlayer.IsPlaying)
                 return;
 
-            var grid = sender as ContentControl;
+            var balloon = sender as ContentControl;
 
-            if (grid != null)
+            if (balloon != null)
             {
-                if (grid.Content.ToString().ToUpper() == CurrentLetter)
+                if (balloon.Content.ToString().ToUpper() == CurrentLetter)
                 {
                     if (closeAnimation != null)
                     {
