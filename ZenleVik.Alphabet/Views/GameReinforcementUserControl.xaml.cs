@@ -409,11 +409,11 @@ namespace ZenleVik.Alphabet.Views
         {
             foreach (var x in _shapes.Keys)
             {
-                x.MouseLeftButtonDown += x_MouseLeftButtonDown;
+                x.MouseLeftButtonDown += Balloon_MouseLeftButtonDown;
             }
         }
 
-        void x_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        void Balloon_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             ResetInactivityTimer();
 
