@@ -140,7 +140,7 @@ namespace ZenleVik.Alphabet.Views
             var letterElement = FindLetterControl(letter);
             if (letterElement != null)
             {
-                var clickedPoint = letterElement.TransformToAncestor(container).Transform(new System.Windows.Point(0, 0));
+                var letterPosition = letterElement.TransformToAncestor(container).Transform(new System.Windows.Point(0, 0));
 
                 // Highlighting and expanding happen only when no callback is passed.
                 if (onComplete == null)
