@@ -121,7 +121,7 @@ namespace ZenleVik.Alphabet.Views
             this.currentStoryboard.AutoReverse = true;
             this.currentStoryboard.Begin(this, true);
             // Seek from Duration so the replay runs the board back rather than growing it again.
-            this.currentStoryboard.Seek(this, new TimeSpan(0, 0, 0), TimeSeekOrigin.Duration);
+            this.currentStoryboard.Seek(this, TimeSpan.Zero, TimeSeekOrigin.Duration);
           }
         };
       this.VideoPlayer.MediaEnded += mediaEnded;
