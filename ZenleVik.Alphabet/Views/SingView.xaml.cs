@@ -175,10 +175,7 @@ namespace ZenleVik.Alphabet.Views
             {
                 // The letter's position relative to the panel is the offset the scroller must
                 // reach to bring it to the left edge.
-                var t = element.TransformToAncestor(container);
-                var p = t.Transform(new Point(0, 0));
-                var x = p.X;
-                var y = p.Y;
+                var letterPosition = element.TransformToAncestor(container).Transform(new Point(0, 0));
 
                 Action scrollComplete = null;
 
@@ -198,7 +195,7 @@ namespace ZenleVik.Alphabet.Views
                     Expand(element);
                 }
 
-                ScrollToPosition(x, y, scrollComplete);
+                ScrollToPosition(letterPosition.X, letterPosition.Y, scrollComplete);
             }
             else if (onComplete != null)
             {
