@@ -18,12 +18,12 @@ namespace ZenleVik.Alphabet.ViewModels
     /// </summary>
     public class SetupWordsViewModel : AlphabetViewModel
     {
+        private const int MINWORD_THRESHOLD = 30;
+
         /// <summary>
         /// FetchRange asks for 40 rows at a time, so with RowSize 3 each call requests up to 120
         /// words.
         /// </summary>
-        private const int MINWORD_THRESHOLD = 30;
-
         private const int ROWS_TO_GET = 40;
 
         private int rowSize = 3;
